@@ -1,0 +1,27 @@
+/// <summary>
+/// Runs the behaviour of the space the player is standing on, under a space-handling context.
+/// </summary>
+public class HandleBoardSpot : BoardGameAction
+{
+    private int _playerId;
+
+    public HandleBoardSpot(int playerId)
+    {
+        _playerId = playerId;
+    }
+
+    public override bool IsLegal(GameBoardState gameState)
+    {
+        return gameState.CurrentPlayerIndex == _playerId;
+    }
+
+    public override void Apply(GameBoardState gameState)
+    {
+        SpaceDataPlayer player = gameState.Players[_playerId];
+        BoardSpace spaceUnderPlayer = gameState.GameBoard.BoardSpaces[player.PositionIdx];
+
+        gameState.CurrentActionContext = new HandlingSpaceBehaviorContext(_playerId);
+
+        spaceUnderPlayer.ExecuteSpaceBehaviour(player);
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Lightbulb : MonoBehaviour
+{
+    private const float MAX_LIGHT_VALUE = 0.5f;
+    private const float MIN_LIGHT_VALUE = 0f;
+
+    [SerializeField] private Image _lightEffect;
+
+    private Material _lightEffectMaterial;
+
+    private void Awake()
+    {
+        // Reading material on an Image returns the shared material, so the radius change reaches
+        // every user of it.
+        _lightEffectMaterial = _lightEffect.material;
+        _lightEffectMaterial.SetFloat("_LightRadius", 0f);
+    }
+
+    public void UpdateLightValue(float energy, float minEnergy, float maxEnergy)
+    {
+        // Energy in its range maps to a radius of 0 to 0.5.
+        float lightValue = ValueMapper.LinearValueMapper(energy, minEnergy, maxEnergy, MIN_LIGHT_VALUE, MAX_LIGHT_VALUE);
+
+        _lightEffectMaterial.SetFloat("_LightRadius", lightValue);
+    }
+}

@@ -1,0 +1,63 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Eases the thermometer fill and label toward each broadcast temperature.
+/// </summary>
+[RequireComponent(typeof(Slider))]
+public class ThermometerSlider : MonoBehaviour
+{
+    private Slider _slider;
+    private float _sceneTemperature;
+
+    [Header("Temperature Label")]
+    [SerializeField] private TextMeshProUGUI _temperatureLabelText;
+
+    [Header("Tweening Settings")]
+    [SerializeField] private float _tweeningTime = 0.2f;
+    [SerializeField] private LeanTweenType _tweenType = LeanTweenType.easeInOutSine;
+
+    private void Awake()
+    {
+        _slider = gameObject.GetComponent<Slider>();
+        // Zero maps to the top of the 0 to 8 range, giving a full slider of 1.
+        _slider.value = ValueMapper.LinearValueMapper(0, 0, 8, 1, 0);
+        // Label tweens start from 35; it is not updated after later changes.
+        _sceneTemperature = 35f;
+    }
+
+    private void Start()
+    {
+        // Subscribed in Start so the manager's Start broadcast can reach it, depending on script
+        // order.
+        TemperatureManager.OnSceneTemperatureChanged += OnSceneTemperatureChanged;
+    }
+
+    private void OnDisable()
+    {
+        TemperatureManager.OnSceneTemperatureChanged -= OnSceneTemperatureChanged;
+    }
+
+    private void OnSceneTemperatureChanged(float temperature)
+    {
+        // Degrees below 35 fill downward, e.g. 31 gives 4 of 8, slider 0.5.
+        float sliderValue = ValueMapper.LinearValueMapper(35f - temperature, 0, 8, 1, 0);
+
+        // tween Slider Value
+        LeanTween.value(_slider.value, sliderValue, _tweeningTime).setOnUpdate(UpdateSliderValue).setEase(_tweenType).setIgnoreTimeScale(true);
+        // tween Slider Label
+        LeanTween.value(_sceneTemperature, temperature, _tweeningTime).setOnUpdate(UpdateSliderLabel).setEase(_tweenType).setIgnoreTimeScale(true);
+    }
+
+    private void UpdateSliderValue(float sliderValue)
+    {
+        _slider.value = sliderValue;
+    }
+
+    private void UpdateSliderLabel(float temperature)
+    {
+        // Whole degrees with two-digit padding, e.g. 7.6 shows as 08ºC.
+        _temperatureLabelText.text = string.Format("{0:00}ºC", temperature);
+    }
+}
