@@ -134,6 +134,9 @@ public class DebrisSpawner : MonoBehaviour
 
             debris.transform.parent = transform;
             debris.transform.position = finalPosition;
+            // A piece back from the pool may still be moving from a run; a placed piece waits still.
+            debris.IsMoving = false;
+            debris.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             debris.Appear();
 
             _debrisList.Add(debris);
@@ -183,7 +186,7 @@ public class DebrisSpawner : MonoBehaviour
         {
             if (child.TryGetComponent<Debris>(out var debris))
             {
-                if (debris != null)
+                if (debris != null && debris.gameObject.activeSelf)
                 {
                     debris.Destroy();
                 }

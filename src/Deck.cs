@@ -57,11 +57,10 @@ public class Deck : MonoBehaviour
     }
 
     /// <summary>
-    /// On an empty deck TryDequeue leaves topCard null, so the next line throws; callers must check
-    /// the count first.
+    /// Returns null on an empty deck.
     /// </summary>
     public PlayingCard PopTopCard(){
-        _playingCardsStack.TryDequeue(out PlayingCard topCard);
+        if(!_playingCardsStack.TryDequeue(out PlayingCard topCard)) return null;
         GameObject cardVisualsContainer = GameObject.FindGameObjectWithTag("PlayingCardsVisuals");
         topCard.ChangeVisualContainer(cardVisualsContainer);
         return topCard;

@@ -101,7 +101,11 @@ public class GameBoardState
         return -1; // should not happen
     }
 
-    public void AddPendingPassiveAction()
+    public List<(SpaceDataPlayer Player, Action<CardPassiveContext> Action)> PassiveActions = new List<(SpaceDataPlayer, Action<CardPassiveContext>)>();
+
+    public void AddPendingPassiveAction(int playerId)
     {
+        foreach (var passive in PassiveActions.FindAll(x => x.Player == Players[playerId]))
+            passive.Action(new CardPassiveContext { TargetPlayer = passive.Player });
     }
 }

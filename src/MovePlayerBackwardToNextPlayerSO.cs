@@ -54,7 +54,7 @@ public class MovePlayerBackwardToNextPlayerSO : CardAbility
             movementAmount = (context.TargetPlayer.PositionIdx + gs.GameBoard.BoardSpaces.Count) - closestPlayer.PositionIdx;
 
         else
-            movementAmount = closestPlayer.PositionIdx - context.TargetPlayer.PositionIdx;
+            movementAmount = context.TargetPlayer.PositionIdx - closestPlayer.PositionIdx;
 
 
         // The amount is negated so the move goes backward.

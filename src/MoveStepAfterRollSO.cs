@@ -11,10 +11,12 @@ public class MoveStepAfterRollSO : CardPassive
     public override void ApplyPassive(CardPassiveContext context)
     {
         var gm = GameBoardState.Instance;
+        gm.PassiveActions.Add((context.TargetPlayer, MovePlayerCallback));
     }
 
     public override void RemovePassive(CardPassiveContext context)
     {
+        GameBoardState.Instance.PassiveActions.Remove((context.TargetPlayer, MovePlayerCallback));
     }
 
     /// <summary>

@@ -233,6 +233,7 @@ public class PlayingCardVisual : MonoBehaviour
 
         _scalingTweenId = LeanTween.scale(gameObject, scale, tweenTime).setOnComplete(() => {
             _scalingTweenId = -1;
+            callback?.Invoke();
         }).setEase(tweenType).id;
     }
 

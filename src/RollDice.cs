@@ -34,5 +34,6 @@ public class RollDice : BoardGameAction
     private void OnDiceRollComplete(int diceResult)
     {
         _callback?.Invoke(_playerId, diceResult);
+        GameBoardState.Instance.AddPendingPassiveAction(_playerId);
     }
 }

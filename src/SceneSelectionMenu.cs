@@ -11,6 +11,7 @@ public class SceneSelectionMenu : MonoBehaviour
         if(!SelectedArea.Instance.IsSelected())
         {
             SceneController.Instance.ReturnToMainMenu();
+            return;
         }
 
         SceneUICardSO[] sceneUICardSOArray = SelectedArea.Instance.GetAreaInformationSO().SceneUICardSOArray;

@@ -125,12 +125,11 @@ public class SpaceDataPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Only refreshes when values changed. Satellite changes do not set the flag, and the
-    /// "satelliteAmount" field is fed the order count.
+    /// Only refreshes when values changed. Satellite changes do not set the flag.
     /// </summary>
     public void UpdateUI(){
         if(!_infoChanged) return;
-        _infoCard.UpdateValues(cardAmount: _cardHand.CardAmount(), credits: Credits, satelliteAmount: OrdersAmount());
+        _infoCard.UpdateValues(cardAmount: _cardHand.CardAmount(), creditsAmount: Credits, ordersAmount: OrdersAmount());
         _infoChanged = false;
     }
 

@@ -1,0 +1,5 @@
+public class CardAbilityContext
+{
+    public SpaceDataPlayer CastingPlayer;
+    public SpaceDataPlayer TargetPlayer;
+}

@@ -1,0 +1,4 @@
+public class CardPassiveContext
+{
+    public SpaceDataPlayer TargetPlayer;
+}

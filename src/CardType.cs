@@ -1,0 +1,7 @@
+public enum CardType
+{
+    Order,
+    SatelliteData,
+    Chance,
+    Action
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a space of the game board.
+/// </summary>
+public interface IBoardSpace
+{
+}

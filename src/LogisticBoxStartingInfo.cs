@@ -1,0 +1,6 @@
+[System.Serializable]
+public class LogisticBoxStartingInfo
+{
+    public LogisticStep LogisticStep;
+    public int DaysToComplete;
+}
