@@ -237,6 +237,7 @@ public class SolarAlignGameManager : MonoBehaviour
     {
         _nextRoundBtn.UpdateButtonText(new LocalisedString("next_round"));
         _score = 0;
+        _scoreText.text = "0";
         _currentRound = 0;
         NextRound();
     }

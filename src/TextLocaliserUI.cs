@@ -11,14 +11,13 @@ public class TextLocaliserUI : MonoBehaviour
 
     private TextMeshProUGUI _textField;
 
-    private void OnEnable()
+    private void Start()
     {
         LocalisationSystem.OnLanguageChanged += ShowText;
-        // Also catches a language change made while this text was hidden.
         ShowText();
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         LocalisationSystem.OnLanguageChanged -= ShowText;
     }

@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static string scene = "", pending;
         internal static bool down;
         static int hold, exceptions;
-        static bool press;
+        static bool press, stepping;
         static double fixedAcc;
         static Collider2D hover;
 
@@ -133,8 +133,12 @@ namespace UnityEngine
             }
         }
 
+        // Host input between frames counts as part of the next frame's Update.
+        static int Frame => Time.frameCount + (stepping ? 0 : 1);
+
         public static void Step()
         {
+            stepping = true;
             Time.frameCount++;
             Time.unscaledDeltaTime = 1f / 60;
             float dt = Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale, fdt = Time.fixedDeltaTime;
@@ -188,7 +192,7 @@ namespace UnityEngine
             {
                 due.ForEach(d => Kill(d.o));
             }
-            down = false;
+            down = stepping = false;
             if (pending != null)
             {
                 LoadScene(pending);
@@ -440,7 +444,7 @@ namespace UnityEngine
                     c.st.Push(n);
                     continue;
                 }
-                c.frame = Time.frameCount;
+                c.frame = Frame;
                 c.kind = y is WaitForSeconds ? 1 : y is WaitForEndOfFrame ? 2 : y is WaitForFixedUpdate ? 3 : 0;
                 c.until = Time.T + (y as WaitForSeconds)?.s ?? 0;
                 return;
@@ -469,7 +473,7 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method " + o.GetType().Name + "." + name + " couldn't be called.");
                 return;
             }
-            invs.Add(new Inv { o = o, m = m, at = Time.T + time, rate = rate, frame = Time.frameCount });
+            invs.Add(new Inv { o = o, m = m, at = Time.T + time, rate = rate, frame = Frame });
         }
 
         internal static void RequestLoad(string name)

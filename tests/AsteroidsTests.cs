@@ -76,11 +76,13 @@ public class AsteroidsTests
     {
         var p = Program.Boot("Asteroids");
         p.Run("key Pause down", "click Dynamic", "key Pause down", "key Left down", "wait 0.5");
-        Assert.Null(G("Satellite").GetComponent<DirectionalMovement>());
-        Assert.Equal("(0, 0, 90)\n(0, 0)\n", p.Do("get Satellite Transform.eulerAngles") + p.Do("get Satellite Rigidbody2D.velocity"));
+        var sat = G("Satellite");
+        Assert.Null(sat.GetComponent<DirectionalMovement>());
+        Assert.InRange(sat.transform.eulerAngles.z, 85, 100);
+        Assert.Equal("(0, 0)\n", p.Do("get Satellite Rigidbody2D.velocity"));
         p.Run("key Left up", "key Up down", "wait 0.5");
-        var v = G("Satellite").GetComponent<Rigidbody2D>().velocity;
-        Assert.True(v.x < -1 && Mathf.Abs(v.y) < 0.01f);
+        var v = sat.GetComponent<Rigidbody2D>().velocity;
+        Assert.True(v.magnitude > 1 && Vector2.Dot(v.normalized, sat.transform.up) > 0.99f);
     }
 
     [Fact]

@@ -61,9 +61,10 @@ public class LightPollutionTests
     public void LevelChangeDimsTheStarsAndTweensTheSlider()
     {
         var p = Program.Boot("LightPollution");
+        p.Do("wait 0.5");
         Click(p, "Moon");
         Assert.All(Find<Star>(), s => Assert.Equal(0.58f, (float)Build.Get(s, "_currentBrightness"), 4));
-        Assert.True(Num(p, "LightLevel Slider.value") > 0.42f);
+        Assert.InRange(Num(p, "LightLevel Slider.value"), 0.421f, 0.499f);
         p.Do("wait 0.5");
         Assert.Equal(0.42f, Num(p, "LightLevel Slider.value"), 4);
     }

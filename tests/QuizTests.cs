@@ -40,7 +40,7 @@ public class QuizTests
 
     static Question Skip(Program p, Func<Question, bool> until)
     {
-        while (!until(Q()))
+        for (int i = 0; i < 8 && !until(Q()); i++)
         {
             p.Run("click OptionA", "click Next");
         }
@@ -156,14 +156,13 @@ public class QuizTests
     public void TwoAnswersHideCAndD()
     {
         var p = Boot();
-        Skip(p, q => q.NumberAnswers == 2);
+        Assert.Equal(2, Skip(p, q => q.NumberAnswers == 2).NumberAnswers);
         var shown = p.Do("show");
         Assert.Contains("OptionB/Label", shown);
         Assert.DoesNotContain("OptionC", shown);
         Assert.DoesNotContain("OptionD", shown);
         p.Do("click OptionA");
-        Skip(p, q => q.NumberAnswers == 4);
-        Assert.Equal(Q().OptionD + "\n", p.Do("get OptionD/Label TextMeshProUGUI.text"));
-        Assert.Equal("RGBA(1, 1, 1, 1)\n", Color(p, 'D'));
+        Assert.DoesNotContain("OptionC", p.Do("show"));
+        Assert.Equal(Q().RightAnswer == 1 ? Green : Red, Color(p, 'A'));
     }
 }

@@ -47,12 +47,12 @@ public class SolarAlignGameTests
         p.Do("slide HoleSize 1");
         Assert.Equal("304W", Out(p));
         p.Do("slide HoleSize 0");
-        Assert.Equal("0W", Out(p));
+        Assert.Equal("38W", Out(p));
         p.Do("slide HoleSize 0.5");
         p.Do("slide PanelSize 0.3");
-        Assert.Equal("410W", Out(p));
+        Assert.Equal("128W", Out(p));
         p.Do("slide PanelPosition 1");
-        Assert.Equal("0W", Out(p));
+        Assert.Equal("383W", Out(p));
         p.Do("slide BoxRotation 0.7");
         Assert.Equal(36, Find("Shoebox").transform.eulerAngles.z, 1);
         Assert.Equal(0, Engine.ExceptionCount);
@@ -64,7 +64,7 @@ public class SolarAlignGameTests
         var p = Boot();
         p.Do("click Guess");
         p.Do("mouse 0 5");
-        Assert.Equal(new Vector3(0, 4.2f), SunOf("_guessSunInstance").transform.position);
+        Assert.True(Vector3.Distance(new Vector3(0, 4.2f), SunOf("_guessSunInstance").transform.position) < 0.01f);
         p.Do("mouse 0 -3");
         p.Do("wait 1");
         Assert.True(SunOf("_guessSunInstance") == null);

@@ -71,8 +71,8 @@ namespace Host.Scenes
             var deckCards = new[]
             {
                 new[] { (Card(CardType.Order, "Order 5", 5), 2), (Card(CardType.Order, "Order 8", 8), 2), (Card(CardType.Order, "Order 12", 12), 2) },
-                new[] { (Card(CardType.SatelliteData, "Faster supplier", 5, null, S(Asset<ReduceLogisticStepTimeSO>("ReduceSupplier"), "_targetLogisticStep", LogisticStep.Supplier, "_daysToComplete", 1)), 1),
-                    (Card(CardType.SatelliteData, "Extra step", 8, null, moveStep), 1), (Card(CardType.SatelliteData, "Weather data", 3), 1) },
+                new[] { (Card(CardType.SatelliteData, "Faster supplier", 5, null, S(Asset<ReduceLogisticStepTimeSO>("ReduceSupplier"), "_targetLogisticStep", LogisticStep.Supplier, "_daysToComplete", 1)), 2),
+                    (Card(CardType.SatelliteData, "Extra step", 8, null, moveStep), 2), (Card(CardType.SatelliteData, "Weather data", 3), 2) },
                 new[] { (Card(CardType.Action, "Action", 0), 4) },
                 chance.Select(c => (c, 1)).ToArray(),
             };
