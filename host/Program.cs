@@ -236,9 +236,10 @@ namespace Host
             return go.transform.position + (Vector3)go.GetComponent<Collider2D>().offset;
         }
 
-        /// <summary>Calls the handler on the object, or on its nearest parent that has one, as the event system does.</summary>
-        static bool Send<T>(GameObject go, Action<T> call) where T : class
+        /// <summary>Calls the handler on the object, or on its nearest parent that has one (with all, on every parent), as the event system does.</summary>
+        static bool Send<T>(GameObject go, Action<T> call, bool all = false) where T : class
         {
+            bool sent = false;
             for (var g = go; g != null; g = g.transform.parent != null ? g.transform.parent.gameObject : null)
             {
                 var handlers = g.GetComponents<Component>().Where(k => k is T && !(k is Behaviour b && !b.enabled)).ToList();
@@ -253,12 +254,13 @@ namespace Host
                         Engine.ReportException(e);
                     }
                 }
-                if (handlers.Count > 0)
+                sent |= handlers.Count > 0;
+                if (sent && !all)
                 {
                     return true;
                 }
             }
-            return false;
+            return sent;
         }
 
         void Need(bool handled, GameObject go)
@@ -307,7 +309,7 @@ namespace Host
             {
                 MouseTo(go.transform.position);
             }
-            Need(enter ? Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(e)) : Send<IPointerExitHandler>(go, h => h.OnPointerExit(e)), go);
+            Need(enter ? Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(e), true) : Send<IPointerExitHandler>(go, h => h.OnPointerExit(e), true), go);
         }
 
         /// <summary>Begin drag at the object, move the mouse to the target in a few frames, hold there as long, let go.</summary>

@@ -192,11 +192,12 @@ namespace UnityEngine
             {
                 due.ForEach(d => Kill(d.o));
             }
-            down = stepping = false;
+            down = false;
             if (pending != null)
             {
                 LoadScene(pending);
             }
+            stepping = false;
         }
 
         static List<(Object o, double at)> Due()

@@ -95,7 +95,10 @@ public class AsteroidsTests
         Vector2 pos = a.transform.position;
         Assert.InRange(pos.magnitude, 14f, 15.01f);
         Assert.True(Vector2.Dot(a.GetComponent<Rigidbody2D>().velocity, -pos) > 0);
-        p.Do("wait 20");
+        G("Satellite").GetComponent<Collider2D>().enabled = false;
+        p.Do("wait 19.7");
+        Assert.True(a != null);
+        p.Do("wait 0.3");
         Assert.True(a == null);
     }
 
@@ -188,6 +191,7 @@ public class AsteroidsTests
         var p = Dead();
         p.Run("click Decline", "wait 0.1");
         Assert.StartsWith("scene MainMenu", p.Do("show"));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

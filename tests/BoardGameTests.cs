@@ -125,7 +125,7 @@ public class BoardGameTests
         var show = p.Do("show");
         Assert.Contains("camera ChainCamera", show);
         Assert.Contains("Chain0/Supplier/Points/Point(Clone)/Count: 1x", show);
-        Assert.Equal("2\n", p.Do("get Chain0/Supplier/Points Transform.childCount"));
+        Assert.Equal(P(0).LogisticChain().GetLogisticBoxInfo(LogisticStep.Supplier).Value.DaysToComplete + "\n", p.Do("get Chain0/Supplier/Points Transform.childCount"));
         Assert.Contains("camera DataCamera", p.Do("click DataTab/Tab") + p.Do("show"));
         var card = P(0).SatelliteData().Single();
         Assert.Equal("DataSlot0", card.transform.parent.name);

@@ -16,7 +16,8 @@ namespace Host.Scenes
             var main = Ui("MainMenu", canvas);
             var controls = Ui("ControlsMenu", canvas);
             LocalisedText("Title", main.transform, "scene_asteroids_title");
-            Button("Play", main.transform, "play_ui", () => EnsureSceneController().ChangeToScene("Asteroids"));
+            var scenes = EnsureSceneController();
+            Button("Play", main.transform, "play_ui", () => scenes.ChangeToScene("Asteroids"));
             var open = Button("Controls", main.transform, "controls_ui");
             Wire(open.onClick, () => main.SetActive(false));
             Wire(open.onClick, () => controls.SetActive(true));

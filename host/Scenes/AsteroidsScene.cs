@@ -1,5 +1,6 @@
 using Cinemachine;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using static Host.Build;
@@ -14,7 +15,6 @@ namespace Host.Scenes
         {
             MainCamera(8);
             var canvas = Canvas();
-            ModalWindow(canvas);
             BackButton(canvas);
             var prefs = Add<AsteroidsPreferencesSystem>(Go("Preferences"));
             var actions = Asset<InputActionAsset>("AsteroidsControls");
@@ -23,7 +23,14 @@ namespace Host.Scenes
             var input = Go("InputManager", null, typeof(PlayerInput), typeof(InputManager)).GetComponent<PlayerInput>();
             input.actions = actions;
             input.defaultActionMap = "UI";
-            Set(Add<PauseManager>(Go("PauseManager")), "_unpauseActionMap", InputManager.ActionMaps.Asteroids);
+            var pauser = Set(Add<PauseManager>(Go("PauseManager")), "_unpauseActionMap", InputManager.ActionMaps.Asteroids);
+            // Leaving for the menus restarts time, as RestartGame does.
+            UnityAction resume = () =>
+            {
+                pauser.SetCanPause(true);
+                pauser.UnpauseGameKeepUIActionMap();
+            };
+            Wire((UnityEvent)Get(canvas.GetComponentInChildren<ConfirmPromptWindowTrigger>(), "onConfirmEvent"), resume);
             Add<CameraShakeManager>(Go("CameraShakeManager"));
 
             var sat = Go("Satellite", null, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CinemachineImpulseSource),
@@ -72,6 +79,7 @@ namespace Host.Scenes
             hero.confirmText = "restart_ui";
             hero.declineText = "menu_ui";
             Wire(hero.onConfirmEvent, manager.RestartGame);
+            Wire(hero.onDeclineEvent, resume);
             Wire(hero.onDeclineEvent, EnsureSceneController().ReturnToMainMenu);
 
             var panel = Ui("PauseMenu", canvas);
