@@ -568,9 +568,12 @@ namespace UnityEngine
         static bool Ser(FieldInfo f) => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerT(f.FieldType);
 
         static bool SerT(Type t) =>
-            t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
+            Plain(t) || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
             (t.IsArray ? SerT(t.GetElementType()) : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? SerT(t.GetGenericArguments()[0]) :
                 !t.IsAbstract && t.Namespace?.StartsWith("System") != true && t.IsDefined(typeof(SerializableAttribute), false));
+
+        // Copied as a value: primitives, enums, stand-in structs ([Serializable] script structs are deep-copied).
+        static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t.IsValueType && t.Assembly == typeof(Engine).Assembly;
 
         static object Dup(object v, Dictionary<Object, Object> map)
         {
@@ -597,7 +600,7 @@ namespace UnityEngine
                 }
                 return n;
             }
-            if (v is null or string || t.IsValueType || !SerT(t))
+            if (v is null or string || Plain(t) || !SerT(t))
             {
                 return v;
             }
@@ -634,7 +637,7 @@ namespace UnityEngine
             SetPlatform(RuntimePlatform.LinuxPlayer, "");
             Cursor.visible = true;
             MousePosition = Vector3.zero;
-            press = down = false;
+            press = down = stepping = false;
             hover = null;
             Safe(LeanTween.Reset);
             Safe(PlayerInput.Reset);

@@ -107,11 +107,6 @@ namespace UnityEngine.Events
             Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Calls.Remove(call);
-        }
-
         public void Invoke()
         {
             InvokeAll(Array.Empty<object>(), d => ((UnityAction)d)());
@@ -124,11 +119,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            Calls.Remove(call);
         }
 
         public void Invoke(T0 arg0)

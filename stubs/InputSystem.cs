@@ -4,33 +4,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionPhase
-    {
-        Disabled,
-        Waiting,
-        Started,
-        Performed,
-        Canceled
-    }
-
     public class InputAction
     {
         public string name { get; }
-        public InputActionMap actionMap { get; }
 
-        public InputAction(string name, InputActionMap map)
+        public InputAction(string name)
         {
             this.name = name;
-            actionMap = map;
         }
 
         public struct CallbackContext
         {
             public InputAction action { get; internal set; }
-            public InputActionPhase phase { get; internal set; }
-            public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
+            public bool performed { get; internal set; }
+            public bool canceled { get; internal set; }
         }
     }
 
@@ -61,7 +48,7 @@ namespace UnityEngine.InputSystem
             var map = new InputActionMap(mapName);
             foreach (var n in actionNames)
             {
-                map.actions.Add(new InputAction(n, map));
+                map.actions.Add(new InputAction(n));
             }
             actionMaps.Add(map);
             return map;
@@ -91,11 +78,7 @@ namespace UnityEngine.InputSystem
             set => m_DefaultActionMap = value;
         }
 
-        public InputActionMap currentActionMap
-        {
-            get => m_Current ?? m_Actions?.FindActionMap(m_DefaultActionMap ?? "");
-            set => m_Current = value;
-        }
+        public InputActionMap currentActionMap => m_Current ?? m_Actions?.FindActionMap(m_DefaultActionMap ?? "");
 
         [field: NonSerialized]
         public event Action<InputAction.CallbackContext> onActionTriggered;
@@ -119,7 +102,7 @@ namespace UnityEngine.InputSystem
                 {
                     continue;
                 }
-                var ctx = new InputAction.CallbackContext { action = action, phase = pressed ? InputActionPhase.Performed : InputActionPhase.Canceled };
+                var ctx = new InputAction.CallbackContext { action = action, performed = pressed, canceled = !pressed };
                 foreach (Action<InputAction.CallbackContext> h in p.onActionTriggered.GetInvocationList())
                 {
                     try

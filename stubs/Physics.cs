@@ -100,15 +100,6 @@ namespace UnityEngine
 
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
-        public Bounds bounds
-        {
-            get
-            {
-                Shape2D s = Shape();
-                return new Bounds(s.c, new Vector3(2 * (s.r + s.Half(Vector2.right)), 2 * (s.r + s.Half(Vector2.up)), 0));
-            }
-        }
-
         // Position, z rotation and scale of the transform (the 2D part only).
         internal Shape2D Shape()
         {
@@ -146,30 +137,14 @@ namespace UnityEngine
         }
     }
 
-    // What one side of a contact is told about the other side.
     public class Collision2D
     {
-        internal Collision2D(Collider2D other, Collider2D self)
-        {
-            collider = other;
-            otherCollider = self;
-            rigidbody = other.attachedRigidbody;
-        }
-
-        public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public Rigidbody2D rigidbody { get; }
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -201,7 +176,7 @@ namespace UnityEngine
                 if (t >= 0 && t < distance)
                 {
                     distance = t;
-                    hit = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
+                    hit = new RaycastHit2D { collider = c, point = origin + dir * t };
                 }
             }
             return hit;
@@ -260,14 +235,14 @@ namespace UnityEngine
             _touching = now;
             foreach ((Collider2D a, Collider2D b) in entered)
             {
-                Enter(a, b);
-                Enter(b, a);
+                Enter(a);
+                Enter(b);
             }
         }
 
-        static void Enter(Collider2D self, Collider2D other)
+        static void Enter(Collider2D self)
         {
-            var collision = new Collision2D(other, self);
+            var collision = new Collision2D();
             Engine.Send(self.gameObject, "OnCollisionEnter2D", collision);
             Rigidbody2D body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject)

@@ -69,10 +69,7 @@ namespace UnityEngine
                 }
                 return _material;
             }
-            set => sharedMaterial = value;
         }
-
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class SpriteRenderer : Renderer
@@ -80,20 +77,19 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
 
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {
                 Vector2 size = sprite != null ? sprite.size : Vector2.zero;
                 Vector3 scale = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(MathF.Abs(size.x * scale.x), MathF.Abs(size.y * scale.y), 0));
+                return new Bounds { size = new Vector3(MathF.Abs(size.x * scale.x), MathF.Abs(size.y * scale.y), 0) };
             }
         }
     }
 
     public class SpriteMask : Renderer
     {
-        public Sprite sprite;
     }
 
     public class LineRenderer : Renderer
@@ -107,7 +103,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => _positions[index] = position;
-        public Vector3 GetPosition(int index) => _positions[index];
     }
 
     public class Canvas : Behaviour
@@ -133,7 +128,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < count && _particles.Count < _maxParticles; i++)
             {
-                _particles.Add(new Particle { position = emitParams.position, velocity = emitParams.velocity, startSize = emitParams.startSize });
+                _particles.Add(new Particle { position = emitParams.position, velocity = emitParams.velocity });
             }
         }
 
@@ -176,18 +171,13 @@ namespace UnityEngine
                 _system = system;
             }
 
-            public int maxParticles
-            {
-                get => _system._maxParticles;
-                set => _system._maxParticles = value;
-            }
+            public int maxParticles => _system._maxParticles;
         }
 
         public struct Particle
         {
             public Vector3 position;
             public Vector3 velocity;
-            public float startSize;
             public Vector3 totalVelocity => velocity;
         }
 
@@ -205,7 +195,6 @@ namespace UnityEngine.Rendering.Universal
     public class Light2D : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1;
         public Sprite lightCookieSprite;
     }
 }
@@ -215,23 +204,6 @@ namespace Cinemachine
     public abstract class CinemachineVirtualCameraBase : Behaviour
     {
         public int Priority = 10;
-
-        // The enabled camera with the highest priority (the later one on a tie), or null.
-        public static CinemachineVirtualCameraBase LiveCamera
-        {
-            get
-            {
-                CinemachineVirtualCameraBase live = null;
-                foreach (CinemachineVirtualCameraBase cam in Engine.Live<CinemachineVirtualCameraBase>())
-                {
-                    if (cam.enabled && (live == null || cam.Priority >= live.Priority))
-                    {
-                        live = cam;
-                    }
-                }
-                return live;
-            }
-        }
     }
 
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
@@ -243,7 +215,5 @@ namespace Cinemachine
     {
         [field: NonSerialized] public int ImpulseCount { get; private set; }
         public void GenerateImpulse() => ImpulseCount++;
-        public void GenerateImpulse(float force) => ImpulseCount++;
-        public void GenerateImpulseWithForce(float force) => ImpulseCount++;
     }
 }

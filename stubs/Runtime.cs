@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float time => (float)T;
         public static int frameCount { get; internal set; }
     }
 

@@ -66,11 +66,7 @@ namespace UnityEngine.Splines
     {
         [SerializeField] private Spline m_Spline = new Spline();
 
-        public Spline Spline
-        {
-            get => m_Spline ??= new Spline();
-            set => m_Spline = value;
-        }
+        public Spline Spline => m_Spline ??= new Spline();
 
         public Vector3 EvaluatePosition(float t)
         {

@@ -66,9 +66,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left,
-            Right,
-            Middle
+            Left
         }
 
         public InputButton button { get; set; }
@@ -148,11 +146,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
@@ -212,11 +206,7 @@ namespace UnityEngine.UI
             set => Set(value);
         }
 
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         private void Set(float v)
         {
@@ -240,13 +230,6 @@ namespace UnityEngine.UI
 
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] private bool m_IgnoreLayout;
-
-        public bool ignoreLayout
-        {
-            get => m_IgnoreLayout;
-            set => m_IgnoreLayout = value;
-        }
     }
 
     [Serializable]
@@ -256,18 +239,6 @@ namespace UnityEngine.UI
         public int right;
         public int top;
         public int bottom;
-
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
     }
 
     public abstract class LayoutGroup : UIBehaviour
@@ -275,11 +246,7 @@ namespace UnityEngine.UI
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
         [NonSerialized] private List<RectTransform> m_RectChildren = new List<RectTransform>();
 
-        public RectOffset padding
-        {
-            get => m_Padding ??= new RectOffset();
-            set => m_Padding = value;
-        }
+        public RectOffset padding => m_Padding ??= new RectOffset();
 
         protected RectTransform rectTransform => transform as RectTransform;
 
@@ -291,16 +258,10 @@ namespace UnityEngine.UI
             for (int i = 0; i < transform.childCount; i++)
             {
                 var child = transform.GetChild(i) as RectTransform;
-                if (child == null || !child.gameObject.activeInHierarchy)
+                if (child != null && child.gameObject.activeInHierarchy)
                 {
-                    continue;
+                    rectChildren.Add(child);
                 }
-                var element = child.GetComponent<LayoutElement>();
-                if (element != null && element.enabled && element.ignoreLayout)
-                {
-                    continue;
-                }
-                rectChildren.Add(child);
             }
         }
 
