@@ -9,6 +9,9 @@ public class MainMenuTests
     public void AreaListsItsScenesAndACardLoadsOne()
     {
         var p = Program.Boot();
+        p.Do("hover Space data");
+        p.Do("wait 0.3");
+        Assert.Equal("(1.1, 1.1, 1.1)\n", p.Do("get Space data Transform.localScale"));
         p.Do("click Space data");
         var shown = p.Do("show");
         Assert.Contains("SceneCard(Clone)/Title: Kessler syndrome", shown);

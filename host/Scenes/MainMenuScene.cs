@@ -65,7 +65,7 @@ namespace Host.Scenes
 
         static UICard Card(string name, Transform parent, UICardSO data)
         {
-            var go = Ui(name, parent, typeof(Image), typeof(Button), typeof(UICard));
+            var go = Ui(name, parent, typeof(Image), typeof(Button), typeof(UICard), typeof(TweenHoverScale));
             var card = go.GetComponent<UICard>();
             Set(card, "button", go.GetComponent<Button>());
             Set(card, "cardSO", data);
