@@ -245,7 +245,11 @@ namespace Host
         static T Button<T>(string name, Transform parent, string label, UnityAction onClick) where T : Button
         {
             var b = Ui(name, parent, typeof(Image), typeof(T)).GetComponent<T>();
-            LocalisedText("Label", b.transform, label);
+            var text = LocalisedText("Label", b.transform, label).GetComponent<TextLocaliserUI>();
+            if (b is CustomAnimatedButton)
+            {
+                Set(b, "_buttonText", text);
+            }
             if (onClick != null)
             {
                 Wire(b.onClick, onClick);

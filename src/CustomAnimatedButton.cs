@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A Button whose label is a TextLocaliserUI; without one set, the first in its children is used.
+/// A Button whose label is a TextLocaliserUI.
 /// </summary>
 public class CustomAnimatedButton : Button
 {
@@ -10,11 +10,6 @@ public class CustomAnimatedButton : Button
 
     public void UpdateButtonText(LocalisedString text)
     {
-        if (_buttonText == null)
-        {
-            _buttonText = gameObject.GetComponentsInChildren<TextLocaliserUI>(true)[0];
-        }
-
         _buttonText.UpdateText(text);
     }
 }

@@ -23,7 +23,7 @@ public class ThermometerSlider : MonoBehaviour
         _slider = gameObject.GetComponent<Slider>();
         // Zero maps to the top of the 0 to 8 range, giving a full slider of 1.
         _slider.value = ValueMapper.LinearValueMapper(0, 0, 8, 1, 0);
-        // Label tweens start from 35; it is not updated after later changes.
+        // Label tweens start from 35, then from the temperature the label shows.
         _sceneTemperature = 35f;
     }
 
@@ -59,5 +59,6 @@ public class ThermometerSlider : MonoBehaviour
     {
         // Whole degrees with two-digit padding, e.g. 7.6 shows as 08ºC.
         _temperatureLabelText.text = string.Format("{0:00}ºC", temperature);
+        _sceneTemperature = temperature;
     }
 }

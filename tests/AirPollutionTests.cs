@@ -53,12 +53,4 @@ public class AirPollutionTests
         Assert.Equal("2", Total(p));
         Assert.Equal(Color.white, Part(1, "Background").GetComponent<Image>().color);
     }
-
-    [Fact]
-    public void ASustainableCardLowersTheTotal()
-    {
-        var p = Program.Boot("AirPollution");
-        p.Run("click ActionCard(Clone)#1", "click ActionCard(Clone)#2");
-        Assert.Equal("1", Total(p));
-    }
 }

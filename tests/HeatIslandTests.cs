@@ -29,7 +29,9 @@ public class HeatIslandTests
         Assert.Equal("True\n", Get(p, "RainGardens BoxCollider2D.enabled"));
         p.Run("leave RainGardens", "wait 0.5");
         Assert.Equal("(1, 1, 1)\n", Get(p, "RainGardens/Shrub Transform.localScale"));
-        p.Run("click GreenRoofs", "wait 1");
+        p.Do("click GreenRoofs");
+        Assert.Contains("Temperature: 34ºC", p.Do("show"));
+        p.Do("wait 1");
         Assert.Equal("(1, 1, 1)\n", Get(p, "GreenRoofs/Visual/Mask Transform.localScale"));
         Assert.Contains("Temperature: 33ºC", p.Do("show"));
         p.Run("click RainGardens", "wait 1");

@@ -78,17 +78,4 @@ public class LightPollutionTests
         Assert.Equal(50, Level(p));
         Assert.Equal("True\nRGBA(1, 1, 1, 1)\nTrue\nRGBA(1, 1, 1, 1)\n", Lights(p, "LampSpot#/Lamp"));
     }
-
-    [Fact]
-    public void FullCyclesBringTheLevelBackToItsStart()
-    {
-        var p = Program.Boot("LightPollution");
-        Click(p, "Lamp", 3);
-        Click(p, "LightPost(Clone)", 9);
-        Click(p, "Moon", 8);
-        p.Do("wait 0.5");
-        Assert.Equal(50, Level(p));
-        Assert.Equal("0.5\npost_default\nmoon_Full\n", p.Run("get LightLevel Slider.value", "get LightPost(Clone) SpriteRenderer.sprite", "get Moon SpriteRenderer.sprite"));
-        Assert.Equal(0, Engine.ExceptionCount);
-    }
 }

@@ -58,16 +58,16 @@ public class MainMenuTests
     [Fact]
     public void BackButtonAsksThenCancelsOrReturns()
     {
-        var p = Program.Boot();
-        Engine.RegisterScene("Tiny", () => Build.BackButton(Build.Canvas()));
-        p.Do("scene Tiny");
+        var p = Program.Boot("ThermalComfort");
         p.Do("click Back");
         var shown = p.Do("show");
         Assert.Contains("Title: Leave the game?", shown);
         Assert.Contains("Message: If you go back", shown);
         p.Do("click Decline");
         p.Do("wait 0.2");
-        Assert.Equal("scene Tiny\nCanvas/Back/Label: Menu\n", p.Do("show"));
+        shown = p.Do("show");
+        Assert.StartsWith("scene ThermalComfort", shown);
+        Assert.DoesNotContain("Leave the game?", shown);
         p.Do("click Back");
         p.Do("click Footer/Confirm");
         Assert.StartsWith("scene MainMenu", p.Do("show"));

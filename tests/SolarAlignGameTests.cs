@@ -93,6 +93,7 @@ public class SolarAlignGameTests
             Assert.False(Engine.SceneObjects.Single(g => g.name == "Sun(Clone)").activeSelf);
         }
         Guess(p, 0.1f);
+        p.Do("wait 1");
         Assert.Contains("NextRound/Label: Finish", p.Do("show"));
         p.Do("click NextRound");
         Assert.Contains("Message: Final score: " + Mathf.Round(F("_score")) + "\n", p.Do("show"));
@@ -100,7 +101,9 @@ public class SolarAlignGameTests
         p.Do("wait 1");
         Assert.Equal((0f, 1), (F("_score"), (int)Build.Get(M, "_currentRound")));
         Assert.Equal(0, Line);
-        Assert.DoesNotContain("window", p.Do("show"));
+        var shown = p.Do("show");
+        Assert.DoesNotContain("window", shown);
+        Assert.Contains("Canvas/Score: 0\n", shown);
         Guess(p, 0.1f);
         Assert.Contains("NextRound/Label: Next round", p.Do("show"));
     }

@@ -206,8 +206,7 @@ namespace Host.Scenes
         {
             var b = Ui(name, parent, typeof(Image), typeof(CustomAnimatedButton));
             b.transform.localPosition = new Vector3(x, -1.4f, 0);
-            LocalisedText("Label", b.transform, key);
-            return b.GetComponent<CustomAnimatedButton>();
+            return Set(b.GetComponent<CustomAnimatedButton>(), "_buttonText", LocalisedText("Label", b.transform, key).GetComponent<TextLocaliserUI>());
         }
     }
 }

@@ -133,7 +133,7 @@ namespace Host.Scenes
         internal static CustomAnimatedButton Btn(string name, Transform parent, string label, Vector3 at, UnityAction onClick)
         {
             var b = At(Ui(name, parent, typeof(Image), typeof(CustomAnimatedButton)), at).GetComponent<CustomAnimatedButton>();
-            LocalisedText("Label", b.transform, label);
+            Set(b, "_buttonText", LocalisedText("Label", b.transform, label).GetComponent<TextLocaliserUI>());
             Wire(b.onClick, onClick);
             return b;
         }
