@@ -61,6 +61,7 @@ public class SceneController : MonoBehaviour
         if (!string.IsNullOrEmpty(urlLoader.URLLanguage))
         {
             LocalisationSystem.CurrentLanguage = LocalisationSystem.GetLanguageWithCode(urlLoader.URLLanguage);
+            FindObjectOfType<LanguageSelectionToggle>()?.UpdateButtonToggleState(false, false);
         }
 
         if (!string.IsNullOrEmpty(urlLoader.Scene))

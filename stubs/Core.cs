@@ -34,6 +34,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Engine.Clone(original, null, true, position, rotation);
 
+        public static T FindObjectOfType<T>() where T : Object => Engine.all.Where(Engine.On).SelectMany(g => g.comps).OfType<T>().FirstOrDefault();
+
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
         public static void Destroy(Object obj, float t)

@@ -55,6 +55,16 @@ public class MainMenuTests
         Assert.Contains("MainPanel/Title: " + title, p.Do("show"));
     }
 
+    // Without a scene in the address the menu stays, so its buttons were marked before the language came.
+    [Fact]
+    public void PageAddressLanguageIsTheMarkedButton()
+    {
+        var p = Program.Boot("--url", "https://example.org/?lang=pt");
+        p.Do("wait 0.1");
+        Assert.Equal("(1.1, 1.1, 1.1)\n", p.Do("get Portuguese Transform.localScale"));
+        Assert.Equal("(1, 1, 1)\n", p.Do("get English Transform.localScale"));
+    }
+
     [Fact]
     public void BackButtonAsksThenCancelsOrReturns()
     {

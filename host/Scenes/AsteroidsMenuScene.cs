@@ -40,14 +40,14 @@ namespace Host.Scenes
             Set(manager, "_asteroidsPreferences", prefs);
             Set(manager, "_controlSchemeCards", new List<ControlSchemeCard>
             {
-                Card(manager, "Directional", AsteroidsPreferencesSystem.ControlSchemes.DirectionalMovement, prefs.ChangeToDirectionalControlScheme),
-                Card(manager, "Dynamic", AsteroidsPreferencesSystem.ControlSchemes.DynamicManeuvering, prefs.ChangeToDynamicControlScheme)
+                Card(manager, "Directional", "directional_ui", AsteroidsPreferencesSystem.ControlSchemes.DirectionalMovement, prefs.ChangeToDirectionalControlScheme),
+                Card(manager, "Dynamic", "dynamic_ui", AsteroidsPreferencesSystem.ControlSchemes.DynamicManeuvering, prefs.ChangeToDynamicControlScheme)
             });
         }
 
-        static ControlSchemeCard Card(ControlSchemesManager manager, string name, AsteroidsPreferencesSystem.ControlSchemes scheme, UnityEngine.Events.UnityAction choose)
+        static ControlSchemeCard Card(ControlSchemesManager manager, string name, string key, AsteroidsPreferencesSystem.ControlSchemes scheme, UnityEngine.Events.UnityAction choose)
         {
-            var button = Button(name, manager.transform, name, choose);
+            var button = Button(name, manager.transform, key, choose);
             Wire(button.onClick, () => manager.UpdateControlSchemeUICards(true));
             var card = new ControlSchemeCard();
             Set(card, "_controlScheme", scheme);

@@ -30,7 +30,7 @@ namespace Host.Scenes
             Ui("HiddenCards", canvas).tag = "HiddenCardsSlot";
 
             var ui = Add<BoardGameUIController>(Go("BoardUI"));
-            string[] names = { "Main", "Chain", "Data" }, cams = { "_mainScreenCamera", "_logisticChainCamera", "_satelliteDataCamera" }, screenFields = { "_mainScreen", "_logisticChainScreen", "_spaceDataScreen" };
+            string[] names = { "Main", "Chain", "Data" }, tabKeys = { "main_tab_ui", "chain_tab_ui", "data_tab_ui" }, cams = { "_mainScreenCamera", "_logisticChainCamera", "_satelliteDataCamera" }, screenFields = { "_mainScreen", "_logisticChainScreen", "_spaceDataScreen" };
             var screens = new List<GameObject>();
             for (int i = 0; i < 3; i++)
             {
@@ -158,8 +158,8 @@ namespace Host.Scenes
             {
                 S(game, deckFields[k], decks[k]);
             }
-            var roll = At(Button("Roll", canvas, "Roll", game.OnRollDiceButtonPressed).gameObject, new Vector3(6, -3.5f));
-            var pass = At(Button("Pass", canvas, "Pass", game.PassTurn).gameObject, new Vector3(6, -4.4f));
+            var roll = At(Button("Roll", canvas, "roll_ui", game.OnRollDiceButtonPressed).gameObject, new Vector3(6, -3.5f));
+            var pass = At(Button("Pass", canvas, "pass_ui", game.PassTurn).gameObject, new Vector3(6, -4.4f));
             pass.gameObject.SetActive(false);
             S(ui, "_logisticChainVisualsArray", chains, "_satelliteDataVisualsArray", new[] { data.GetComponent<SatelliteDataVisual>() }, "_rollDiceButton", roll, "_passTurnButton", pass, "_players", players);
 
@@ -168,7 +168,7 @@ namespace Host.Scenes
             UnityAction[] change = { ui.ChangeToMainScreen, ui.ChangeToLogisticChainScreen, ui.ChangeToSpaceDataScreen };
             for (int i = 0; i < 3; i++)
             {
-                var tab = Add<CustomTabButton>(Button("Tab", At(Ui(names[i] + "Tab", group.transform), new Vector3(2.5f * i - 2.5f, 4.6f)), names[i], change[i]).gameObject);
+                var tab = Add<CustomTabButton>(Button("Tab", At(Ui(names[i] + "Tab", group.transform), new Vector3(2.5f * i - 2.5f, 4.6f)), tabKeys[i], change[i]).gameObject);
                 tab.TabGroup = group;
                 tab.Icon = Ui("Icon", tab.transform, typeof(Image)).GetComponent<Image>();
                 S(tab, "_defaultSelected", i == 0);

@@ -25,9 +25,9 @@ namespace Host.Scenes
             Set(gps, "_locationMapMarker", Marker("LocationMarker", Vector3.zero, 0.5f));
 
             var canvas = Canvas();
-            var prev = Button("Previous", canvas, "Previous", gps.PreviousAnimation);
+            var prev = Button("Previous", canvas, "previous_ui", gps.PreviousAnimation);
             prev.transform.localPosition = new Vector3(-6, -4);
-            var next = Button("Next", canvas, "Next", gps.ShowNextAnimation);
+            var next = Button("Next", canvas, "next_ui", gps.ShowNextAnimation);
             next.transform.localPosition = new Vector3(6, -4);
             Set(gps, "_prevBtn", Add<ButtonSelectionHandler>(prev.gameObject));
             Set(gps, "_nextBtn", Add<ButtonSelectionHandler>(next.gameObject));

@@ -43,7 +43,7 @@ namespace Host.Scenes
             var canvas = Canvas();
             var slider = Slider("DebrisSlider", canvas, 1, 30, 1);
             slider.wholeNumbers = true;
-            Text("DebrisLabel", slider.transform, "Debris");
+            LocalisedText("DebrisLabel", slider.transform, "debris_ui");
 
             var spawner = Go("DebrisSpawner", null, typeof(CircleCollider2D));
             spawner.GetComponent<CircleCollider2D>().radius = 2.5f;
@@ -56,8 +56,8 @@ namespace Host.Scenes
             Set(ds, "_backOrbit", back);
 
             var km = Set(Set(Add<KesslerManager>(Go("KesslerManager")), "_frontOrbit", front), "_backOrbit", back);
-            Button("Start", canvas, "Start", km.StartSimulation);
-            Button("Stop", canvas, "Stop", km.StopSimulation);
+            Button("Start", canvas, "start_ui", km.StartSimulation);
+            Button("Stop", canvas, "stop_ui", km.StopSimulation);
             BackButton(canvas);
         }
 

@@ -83,14 +83,14 @@ namespace Host.Scenes
 
             var gm = Go("GameManager", null, typeof(HeroWindowTrigger), typeof(SolarAlignGameManager));
             var manager = gm.GetComponent<SolarAlignGameManager>();
-            var guess = Btn("Guess", canvas, "Guess", new Vector3(7, -3), manager.MakeAGuess);
+            var guess = Btn("Guess", canvas, "guess_ui", new Vector3(7, -3), manager.MakeAGuess);
             Add<ButtonSelectionHandler>(guess.gameObject);
             var next = Btn("NextRound", canvas, "next_round", new Vector3(7, -4), manager.NextRound);
             Wire(next.onClick, Add<TweenAppear>(next.gameObject).TweenHide);
             next.gameObject.SetActive(false);
             var hero = gm.GetComponent<HeroWindowTrigger>();
             hero.title = "game_over_title";
-            hero.message = "Final score: {0}";
+            hero.message = "final_score_message";
             hero.confirmText = "restart_ui";
             hero.declineText = "menu_ui";
             Wire(hero.onConfirmEvent, manager.RestartGame);

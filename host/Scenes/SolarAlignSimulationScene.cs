@@ -52,10 +52,10 @@ namespace Host.Scenes
             {
                 Set(drawer, field, value);
             }
-            Btn("DrawerButton", drawer.transform, "Details", new Vector3(0, 3.5f), drawer.HandleDrawerInteraction);
+            Btn("DrawerButton", drawer.transform, "details_ui", new Vector3(0, 3.5f), drawer.HandleDrawerInteraction);
 
             var options = Add<AlignmentOptionsHandler>(At(Ui("Options", canvas), new Vector3(-7, -3)));
-            Btn("OptionsButton", canvas, "Options", new Vector3(-7, -3), options.HandleOptionsVisibility);
+            Btn("OptionsButton", canvas, "options_ui", new Vector3(-7, -3), options.HandleOptionsVisibility);
             UnityEngine.Events.UnityAction[] choose = { manager.ChangeToFixedConfiguration, manager.ChangeToAlgorithmConfiguration, manager.ChangeToSensorConfiguration };
             var buttons = new AlignmentButton[3];
             for (int i = 0; i < 3; i++)
