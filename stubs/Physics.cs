@@ -1,4 +1,4 @@
-// Stand-in for the engine's 2D and 3D physics (plain bodies, box and circle shapes, no gravity or bounce), written for this project, not the engine's code.
+// Stand-in for the engine's 2D and 3D physics (plain bodies, box and circle shapes, no gravity; a 2D box body bounces off a box without a body, nothing else does), written for this project, not the engine's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,6 +63,23 @@ namespace UnityEngine
                 }
             }
             return true;
+        }
+
+        // The shortest move (direction times depth) that takes box b out of box a: along the axis of least overlap.
+        public static Vector2 Push(Shape2D a, Shape2D b)
+        {
+            Vector2 push = Vector2.zero;
+            float least = float.PositiveInfinity;
+            foreach (Vector2 l in new[] { a.ax, a.ay, b.ax, b.ay })
+            {
+                float d = Vector2.Dot(b.c - a.c, l), depth = a.Half(l) + b.Half(l) - MathF.Abs(d);
+                if (depth < least)
+                {
+                    least = depth;
+                    push = (d < 0 ? -l : l) * depth;
+                }
+            }
+            return push;
         }
 
         // Distance along the ray (unit direction) to the shape, 0 when the origin is inside, -1 on a miss.
@@ -203,7 +220,7 @@ namespace UnityEngine
             return null;
         }
 
-        // Moves the bodies, then tells both sides of each pair that started touching (one side with a body).
+        // Moves the bodies, bounces them off colliders without a body, then tells both sides of each pair that started touching (one side with a body).
         internal static void Simulate(float dt)
         {
             foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>())
@@ -225,6 +242,11 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    if ((bodies[i] == null) != (bodies[j] == null) && !shapes[i].round && !shapes[j].round)
+                    {
+                        bool first = bodies[i] != null;
+                        Bounce(first ? bodies[i] : bodies[j], first ? shapes[j] : shapes[i], first ? shapes[i] : shapes[j]);
+                    }
                     now.Add((a, b));
                     if (!_touching.Contains((a, b)))
                     {
@@ -237,6 +259,17 @@ namespace UnityEngine
             {
                 Enter(a);
                 Enter(b);
+            }
+        }
+
+        // A body that hits a collider without one is moved out of the overlap and its velocity reflected along the contact normal.
+        static void Bounce(Rigidbody2D body, Shape2D wall, Shape2D self)
+        {
+            Vector2 push = Shape2D.Push(wall, self), n = push.normalized;
+            body.transform.position += (Vector3)push;
+            if (Vector2.Dot(body.velocity, n) < 0)
+            {
+                body.velocity -= 2 * Vector2.Dot(body.velocity, n) * n;
             }
         }
 

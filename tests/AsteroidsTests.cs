@@ -64,7 +64,7 @@ public class AsteroidsTests
     {
         var p = Program.Boot("Asteroids");
         var body = G("Satellite").GetComponent<Rigidbody2D>();
-        p.Run("key Right down", "wait 3");
+        p.Run("key Right down", "wait 1.5");
         Assert.Equal("(0, 0, 270)\nTrue\n", p.Do("get Satellite Transform.eulerAngles") + p.Do("get Thruster ParticleSystem.isPlaying"));
         Assert.InRange(body.velocity.x, 9.9f, 10.3f);
         p.Run("key Left down", "wait 0.1");
@@ -118,6 +118,8 @@ public class AsteroidsTests
         Assert.All(parts, r => Assert.Equal(1f, Size(r)));
         Assert.All(parts, r => Assert.True(Vector2.Dot(r.GetComponent<Rigidbody2D>().velocity, (Vector2)r.transform.position - new Vector2(1.2f, 0)) > 0));
         Assert.Contains(Engine.SceneObjects, g => g.name == "AsteroidParticles(Clone)");
+        p.Do("wait 20");
+        Assert.Empty(Rocks());
     }
 
     [Fact]
@@ -157,6 +159,17 @@ public class AsteroidsTests
         Rock(0.8f, 0, 0.8f);
         p.Do("wait 0.1");
         Assert.Equal(1, Health());
+    }
+
+    [Fact]
+    public void WallAtViewEdgeBouncesSatelliteBackForOneHealth()
+    {
+        var p = Quiet();
+        p.Run("key Up down", "wait 1", "key Up up", "wait 0.5");
+        var sat = G("Satellite");
+        Assert.Equal(2, Health());
+        Assert.InRange(sat.transform.position.y, 4, 7.5f);
+        Assert.True(sat.GetComponent<Rigidbody2D>().velocity.y < -9);
     }
 
     static Program Dead()

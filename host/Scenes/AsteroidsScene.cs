@@ -47,6 +47,17 @@ namespace Host.Scenes
             Set(health, "_shakeWhenDamaged", true);
             Set(health, "_hitFlashComponent", Set(sat.GetComponent<HitFlash>(), "_spriteRenderer", visuals.GetComponent<SpriteRenderer>()));
 
+            // Static walls just outside the camera's view (8 up and down, 14.22 left and right at 16:9), on layer 8, which the asteroids' colliders exclude.
+            var walls = Go("Walls");
+            foreach (var (name, position, size) in new[] { ("Top", new Vector2(0, 8.5f), new Vector2(30, 1)), ("Bottom", new Vector2(0, -8.5f), new Vector2(30, 1)),
+                ("Left", new Vector2(-14.72f, 0), new Vector2(1, 18)), ("Right", new Vector2(14.72f, 0), new Vector2(1, 18)) })
+            {
+                var wall = Go(name, walls.transform, typeof(BoxCollider2D));
+                wall.layer = 8;
+                wall.transform.position = position;
+                wall.GetComponent<BoxCollider2D>().size = size;
+            }
+
             var icon = Prefab(Ui("HealthIcon", null, typeof(Image), typeof(HealthIcon))).GetComponent<HealthIcon>();
             Set(icon, "_fullHealthIcon", Sprite("heart_full"));
             Set(icon, "_emptyHealthIcon", Sprite("heart_empty"));
@@ -60,10 +71,11 @@ namespace Host.Scenes
 
             var asteroid = Prefab(Go("Asteroid", null, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Asteroid)));
             asteroid.layer = 7;
-            asteroid.GetComponent<BoxCollider2D>().excludeLayers = 1 << 7;
+            asteroid.GetComponent<BoxCollider2D>().excludeLayers = 1 << 7 | 1 << 8;
             var a = asteroid.GetComponent<Asteroid>();
             Set(a, "_sprites", new[] { Sprite("asteroid_1"), Sprite("asteroid_2") });
             Set(a, "_layersAsteroidsCannotSpawnOn", (LayerMask)(1 << 6));
+            Set(a, "_lifeTime", 20f);
             Set(a, "_destroyedParticles", Prefab(Go("AsteroidParticles", null, typeof(ParticleSystem))).GetComponent<ParticleSystem>());
             var spawner = Add<AsteroidSpawner>(Go("AsteroidSpawner"));
             Set(spawner, "_asteroidPrefab", a);
