@@ -294,7 +294,17 @@ public class Debris : MonoBehaviour
 
     public void Destroy()
     {
-        // Shrinks over 0.4 s, then returns to the pool, whatever the piece's state.
+        // A piece already back in the pool stays there once. Otherwise it shrinks over 0.4 s without
+        // its collider and no longer steered (so no layer flip turns the collider back on), then
+        // returns to the pool once, even if destroyed again meanwhile.
+        if (!gameObject.activeSelf)
+        {
+            return;
+        }
+
+        IsMoving = false;
+        DisableColisions();
+        LeanTween.cancel(gameObject);
         LeanTween.scale(gameObject, Vector3.zero, 0.4f).setOnComplete(
             () => { ObjectPool.Instance.ReturnObject(gameObject); });
     }

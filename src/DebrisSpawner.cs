@@ -134,7 +134,9 @@ public class DebrisSpawner : MonoBehaviour
 
             debris.transform.parent = transform;
             debris.transform.position = finalPosition;
-            // A piece back from the pool may still be moving from a run; a placed piece waits still.
+            // A piece back from the pool may still be moving, on the back layer or without its
+            // collider from a run; a placed piece waits still on the front layer, collider on.
+            debris.Initialize(-1, 2);
             debris.IsMoving = false;
             debris.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             debris.Appear();

@@ -48,9 +48,12 @@ public class KesslerTests
         p.Do("click Start");
         Assert.True(Orbit("FrontOrbit").isPlaying && Orbit("BackOrbit").isPlaying);
         var seen = new HashSet<int>();
+        int front = 0, back = 0;
         for (int i = 0; i < 40; i++)
         {
             p.Do("wait 0.5");
+            front = System.Math.Max(front, Orbit("FrontOrbit").particleCount);
+            back = System.Math.Max(back, Orbit("BackOrbit").particleCount);
             foreach (var d in Pieces())
             {
                 Assert.True(d.IsMoving);
@@ -62,24 +65,38 @@ public class KesslerTests
         }
         Assert.Equal(new[] { 0, 2 }, seen.OrderBy(o => o));
         Assert.True(Pieces().Count > 12);
-        Assert.True(Orbit("FrontOrbit").particleCount > 0 && Orbit("BackOrbit").particleCount > 0);
+        Assert.True(front > 0 && back > 0);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
     [Fact]
-    public void StopPlacesTheSlidersNumberOfStillPiecesAndClearsTheOrbits()
+    public void EachStopPlacesTheSlidersNumberOfStillPiecesAndEachRunStillSplits()
     {
-        var p = Boot(12);
+        var p = Boot(30);
+        for (int round = 0; round < 4; round++)
+        {
+            p.Do("click Start");
+            p.Do("wait 4");
+            Assert.True(Pieces().Count > 30 && Orbit("FrontOrbit").particleCount + Orbit("BackOrbit").particleCount > 0);
+            p.Do("click Stop");
+            p.Do("wait 1");
+            var pieces = Pieces();
+            Assert.Equal(30, pieces.Count);
+            p.Do("wait 2");
+            Assert.All(pieces, d => Assert.False(d.IsMoving));
+            Assert.Equal(pieces.Select(d => d.transform.position), Pieces().Select(d => d.transform.position));
+            Assert.True(Orbit("FrontOrbit").particleCount == 0 && !Orbit("FrontOrbit").isPlaying && Orbit("BackOrbit").particleCount == 0);
+        }
+        // Pieces taken back by the slider during a run (some already split into the pool), then two quick Stops:
+        // each piece goes back to the pool once.
         p.Do("click Start");
-        p.Do("wait 15");
+        p.Do("wait 4");
+        p.Do("slide DebrisSlider 5");
+        p.Do("click Stop");
         p.Do("click Stop");
         p.Do("wait 1");
-        var pieces = Pieces();
-        Assert.Equal(12, pieces.Count);
-        p.Do("wait 2");
-        Assert.All(pieces, d => Assert.False(d.IsMoving));
-        Assert.Equal(pieces.Select(d => d.transform.position), Pieces().Select(d => d.transform.position));
-        Assert.True(Orbit("FrontOrbit").particleCount == 0 && !Orbit("FrontOrbit").isPlaying && Orbit("BackOrbit").particleCount == 0);
+        Assert.Equal(5, Pieces().Count);
+        Assert.Equal(Engine.SceneObjects.Count(g => !g.activeSelf && g.GetComponent<Debris>() != null), int.Parse(p.Do("get DebrisPool ObjectPool._pool.Count")));
     }
 
     [Fact]

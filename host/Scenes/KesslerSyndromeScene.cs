@@ -27,10 +27,13 @@ namespace Host.Scenes
             debris.layer = 6;
             var visuals = debris.GetComponent<SpriteRenderer>();
             visuals.sprite = Sprite("debris");
+            visuals.sprite.size = new Vector2(0.7f, 0.7f);
             visuals.sortingOrder = 2;
             var box = debris.GetComponent<BoxCollider2D>();
             box.includeLayers = FrontMask;
             box.excludeLayers = BackMask;
+            // The collider fits the sprite, so the largest pieces (0.45) placed 0.5 apart do not touch.
+            box.size = visuals.sprite.size;
             var d = debris.GetComponent<Debris>();
             foreach (var (field, value) in new (string, object)[] { ("_visuals", visuals), ("_orbitRange", 4f), ("_minSpeed", 20f), ("_maxSpeed", 50f),
                 ("_minSpawnSize", 0.25f), ("_maxSpawnSize", 0.45f), ("_minSize", 0.1f), ("_backLayerMask", BackMask), ("_frontLayerMask", FrontMask) })
