@@ -24,11 +24,14 @@ public class ActionBoardSpace : BoardSpace
 
     private void GiveCardToPlayer()
     {
-        // An empty deck returns without clearing the context.
+        // An empty deck gives no card and the turn goes on.
         var card = _actionsDeck.PopTopCard();
 
         if (card == null)
+        {
+            ClearGameStateContext();
             return;
+        }
 
         _targetPlayer.AddCardToHand(card);
         _targetPlayer.UpdateUI(true);

@@ -22,8 +22,8 @@ public class BoardGameController : MonoBehaviour
 
     void Start() 
     {
-        _gameState = GameBoardState.Instance;
-        // Subscribed in Start, so GameBoardState.Instance must already exist by then.
+        // Each game starts from a fresh state: players, pending actions, context and passives.
+        _gameState = GameBoardState.NewGame();
         _gameState.OnFinishedPendingActions += OnFinishedPendingActions;
 
         InitializeGame();

@@ -23,12 +23,15 @@ public class ChanceBoardSpace : BoardSpace
 
     private void DisplayCard()
     {
-        _takeCardDisplay.gameObject.SetActive(true);
-
         var topCard = _chanceDeck.PopTopCard();
 
         if (topCard == null)
+        {
+            ClearGameStateContext();
             return;
+        }
+
+        _takeCardDisplay.gameObject.SetActive(true);
 
         topCard.FlipCard();
 

@@ -17,6 +17,15 @@ public class GameBoardState
         }
     }
 
+    /// <summary>
+    /// A static outlives a scene load, so each new game replaces the state with a fresh one.
+    /// </summary>
+    public static GameBoardState NewGame()
+    {
+        instance = new GameBoardState();
+        return instance;
+    }
+
     public List<SpaceDataPlayer> Players { get; set; }
     public int CurrentPlayerIndex { get; set; }
 

@@ -59,9 +59,9 @@ public class LogisticChain : MonoBehaviour
                     }
                     cardList.Remove(card);
                     
-                    // Orders reaching Customer are paid out, not moved on. They stay in
-                    // _ordersInTheChain, so TotalOrdersAmount keeps counting them.
+                    // Orders reaching Customer are paid out and leave the chain.
                     if(logisticBoxStep == LogisticStep.Customer){
+                        _ordersInTheChain.Remove(card);
                         PayoutOrder(card);
                         return;
                     }
@@ -94,7 +94,7 @@ public class LogisticChain : MonoBehaviour
     /// same pass.
     /// </summary>
     public void StepAllOrdersForward(){
-        foreach(PlayingCard card in _ordersInTheChain){
+        foreach(PlayingCard card in _ordersInTheChain.ToArray()){
             StepOrderForward(card);
         }
     }

@@ -24,13 +24,16 @@ public class OrderBoardSpace : BoardSpace
 
     private void DisplayCard()
     {
-        _takeCardDisplay.gameObject.SetActive(true);
-
         var topCard = _ordersDeck.PopTopCard();
 
-        // An empty deck leaves the display active and the context uncleared.
+        // An empty deck shows nothing and the turn goes on.
         if (topCard == null)
+        {
+            ClearGameStateContext();
             return;
+        }
+
+        _takeCardDisplay.gameObject.SetActive(true);
 
         _takeCardDisplay.ShowCard(topCard, () => ReturnCardToDeck(topCard), () => TakeCard(topCard), false);
     }

@@ -24,12 +24,15 @@ public class SatelliteDataBoardSpace : BoardSpace
 
     private void DisplayCard()
     {
-        _takeCardDisplay.gameObject.SetActive(true);
-
         var topCard = _satelliteDataDeck.PopTopCard();
 
         if (topCard == null)
+        {
+            ClearGameStateContext();
             return;
+        }
+
+        _takeCardDisplay.gameObject.SetActive(true);
 
         _takeCardDisplay.ShowCard(topCard, () => ReturnCardToDeck(topCard), () => TakeCard(topCard), false);
     }

@@ -67,6 +67,22 @@ public class BoardGameTests
     }
 
     [Fact]
+    public void ASecondGameStartsAfreshAndPlays()
+    {
+        var p = Boot();
+        Land(p, 1);
+        p.Run("click TakeCardDisplay/Confirm", "click Pass", "wait 30", "click Roll", "wait 6", "scene BoardGame", "wait 1");
+        Assert.Equal(4, S.Players.Count);
+        Engine.Seed(Seed);
+        p.Run("click Roll", "wait 6", "click Pass", "wait 30");
+        Assert.Equal(0, S.CurrentPlayerIndex);
+        Assert.Equal(Face, P(0).PositionIdx);
+        Assert.All(S.Players.Skip(1), pl => Assert.InRange(pl.PositionIdx, 1, 6));
+        Assert.Contains("Canvas/Roll/Label", p.Do("show"));
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void SpacesOfferOrdersGiveActionsAndRunChances()
     {
         var p = Boot();
@@ -201,7 +217,7 @@ public class BoardGameTests
     }
 
     [Fact]
-    public void AFifthOrderIsNotOffered()
+    public void AFifthOrderIsOfferedOnlyOnceOneIsPaid()
     {
         var p = Boot();
         for (int i = 0; i < 4; i++)
@@ -212,6 +228,14 @@ public class BoardGameTests
         Assert.False(Offer());
         Assert.Equal(4, P(0).OrdersAmount());
         Assert.True(S.CanCurrentPlayerPassTurn());
+        for (int i = 0; i < 5; i++)
+        {
+            P(0).LogisticChain().StepAllOrdersForward();
+        }
+        p.Do("wait 1");
+        Assert.Contains("Info0/Orders: 0\n", p.Do("show"));
+        Land(p, 5);
+        Assert.True(Offer());
     }
 
     [Fact]
@@ -255,14 +279,20 @@ public class BoardGameTests
     }
 
     [Fact]
-    public void AnEmptyDeckGivesNoCard()
+    public void AnEmptyDeckGivesNoCardAndTheTurnGoesOn()
     {
         var p = Boot();
-        while (S.ActionsDeck.PopTopCard() != null)
+        while (S.ActionsDeck.PopTopCard() != null || S.SatelliteDataDeck.PopTopCard() != null)
         {
         }
         Land(p, 3);
         Assert.Equal(0, P(0).CardHand().CardAmount());
+        Assert.Contains("Canvas/Pass/Label", p.Do("show"));
+        Land(p, 4);
+        Assert.False(Offer());
+        p.Run("click Pass", "wait 30");
+        Assert.Equal(0, S.CurrentPlayerIndex);
+        Assert.Contains("Canvas/Roll/Label", p.Do("show"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }

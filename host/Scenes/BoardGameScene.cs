@@ -16,8 +16,6 @@ namespace Host.Scenes
 
         public static void Build()
         {
-            // A new play session starts with a new game state (a plain static singleton in the scripts).
-            typeof(GameBoardState).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             MainCamera(5);
             var canvas = Canvas();
             ModalWindow(canvas);
@@ -164,7 +162,10 @@ namespace Host.Scenes
             S(ui, "_logisticChainVisualsArray", chains, "_satelliteDataVisualsArray", new[] { data.GetComponent<SatelliteDataVisual>() }, "_rollDiceButton", roll, "_passTurnButton", pass, "_players", players);
 
             // Tabs last: the first Start of a tab hides the other screens.
-            var group = S(Add<TabGroup>(At(Ui("Tabs", canvas), new Vector3(0, 4.6f)).gameObject), "_objectsToSwap", screens);
+            var group = S(Add<TabGroup>(At(Ui("Tabs", canvas), new Vector3(0, 4.6f)).gameObject), "_objectsToSwap", screens,
+                "_nonSelectedTabColor", Color.gray, "_hoveredTabColor", new Color(0.8f, 0.8f, 0.8f), "_selectedTabColor", Color.white,
+                "_nonSelectedIconColor", Color.white, "_hoveredIconColor", Color.white, "_selectedIconColor", Color.black,
+                "_nonSelectedSize", new Vector2(2f, 0.6f), "_hoveredSize", new Vector2(2.2f, 0.7f), "_selectedSize", new Vector2(2.4f, 0.8f));
             UnityAction[] change = { ui.ChangeToMainScreen, ui.ChangeToLogisticChainScreen, ui.ChangeToSpaceDataScreen };
             for (int i = 0; i < 3; i++)
             {
