@@ -78,6 +78,9 @@ public class BoardGameController : MonoBehaviour
             // The move is queued only if the roll matches the active rolling context, so stale or
             // foreign dice results are dropped.
             _gameState.PendingActions.Enqueue(new MovePlayer(playerId, diceResult));
+            // Passive moves queue behind the roll while the rolling context still holds them, so
+            // they run in this turn, before it can pass.
+            _gameState.AddPendingPassiveAction(playerId);
 
             _gameState.CurrentActionContext = null;
             _gameState.ProcessPendingActions();

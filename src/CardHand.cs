@@ -224,6 +224,19 @@ public class CardHand : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         SetCardBaseScale(card);
     }
 
+    /// <summary>
+    /// Takes a played card out of the hand: out of the list, off the hand events, and its slot goes.
+    /// </summary>
+    public void RemoveCard(PlayingCard card)
+    {
+        _cards.Remove(card);
+        card.OnPointerEnterEvent -= CardPointerEnter;
+        card.OnPointerExitEvent -= CardPointerExit;
+        card.OnBeginDragEvent -= CardBeginDrag;
+        card.OnEndDragEvent -= CardEndDrag;
+        Destroy(card.transform.parent.gameObject);
+    }
+
     public void OnPointerEnter(PointerEventData eventData)
     {
         // Stops the hand from being raised more than once while it stays hovered.

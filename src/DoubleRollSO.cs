@@ -25,6 +25,7 @@ public class DoubleRollSO : CardAbility
             if(rollContext.PlayerId == playerId)
             {
                 GameBoardState.Instance.PendingActions.Enqueue(new MovePlayer(playerId, diceResult));
+                GameBoardState.Instance.AddPendingPassiveAction(playerId);
                 GameBoardState.Instance.CurrentActionContext = null;
                 GameBoardState.Instance.ProcessPendingActions();
             }

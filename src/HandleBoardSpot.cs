@@ -4,10 +4,12 @@
 public class HandleBoardSpot : BoardGameAction
 {
     private int _playerId;
+    private int _spaceIdx;
 
-    public HandleBoardSpot(int playerId)
+    public HandleBoardSpot(int playerId, int spaceIdx)
     {
         _playerId = playerId;
+        _spaceIdx = spaceIdx;
     }
 
     public override bool IsLegal(GameBoardState gameState)
@@ -18,7 +20,7 @@ public class HandleBoardSpot : BoardGameAction
     public override void Apply(GameBoardState gameState)
     {
         SpaceDataPlayer player = gameState.Players[_playerId];
-        BoardSpace spaceUnderPlayer = gameState.GameBoard.BoardSpaces[player.PositionIdx];
+        BoardSpace spaceUnderPlayer = gameState.GameBoard.BoardSpaces[_spaceIdx];
 
         gameState.CurrentActionContext = new HandlingSpaceBehaviorContext(_playerId);
 

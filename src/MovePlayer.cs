@@ -41,6 +41,6 @@ public class MovePlayer : BoardGameAction
         player.Position = playerPos;
 
          // Queued instead of run directly, so the landing space is handled in queue order.
-         gameState.PendingActions.Enqueue(new HandleBoardSpot(playerId));
+         gameState.PendingActions.Enqueue(new HandleBoardSpot(playerId, player.PositionIdx));
     }
 }

@@ -16,7 +16,7 @@ public class MoveStepAfterRollSO : CardPassive
 
     public override void RemovePassive(CardPassiveContext context)
     {
-        GameBoardState.Instance.PassiveActions.Remove((context.TargetPlayer, MovePlayerCallback));
+        GameBoardState.Instance.PassiveActions.RemoveAll(x => x.Player == context.TargetPlayer && x.Action == MovePlayerCallback);
     }
 
     /// <summary>

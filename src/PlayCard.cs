@@ -23,6 +23,7 @@ public class PlayCard : BoardGameAction
     public override void Apply(GameBoardState gameState)
     {
         Debug.Log("Played Card!");
+        _player.RemoveCardFromHand(_card);
         gameState.ActionsDeck.AddCard(_card);
     }
 }

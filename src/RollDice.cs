@@ -34,6 +34,5 @@ public class RollDice : BoardGameAction
     private void OnDiceRollComplete(int diceResult)
     {
         _callback?.Invoke(_playerId, diceResult);
-        GameBoardState.Instance.AddPendingPassiveAction(_playerId);
     }
 }

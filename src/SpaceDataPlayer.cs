@@ -103,12 +103,18 @@ public class SpaceDataPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscribing adds another handler on every call, so a card added again without unsubscribing
-    /// reports each play more than once.
+    /// RemoveCardFromHand takes the handler off again, so a card taken again reports each play once.
     /// </summary>
     public void AddCardToHand(PlayingCard card){
         _cardHand.AddCard(card);
         card.OnCardPlay += PlayCard;
+        _infoChanged = true;
+    }
+
+    public void RemoveCardFromHand(PlayingCard card){
+        _cardHand.RemoveCard(card);
+        card.OnCardPlay -= PlayCard;
+        _infoChanged = true;
     }
 
     private void PlayCard(PlayingCard card){

@@ -7,6 +7,8 @@ public class BoardGameTests
 {
     // With this seed the human's roll shows 5 (an empty space).
     const int Seed = 1, Face = 5;
+    // Then the second player's roll shows 6.
+    const int SecondFace = 6;
 
     static GameBoardState S => GameBoardState.Instance;
 
@@ -158,6 +160,7 @@ public class BoardGameTests
         var p = Boot();
         Land(p, 3);
         Land(p, 5);
+        Assert.Contains("Info0/Cards: 2\n", p.Do("show"));
         var cards = P(0).CardHand().GetComponentsInChildren<PlayingCard>();
         cards[0].name = "A";
         cards[1].name = "B";
@@ -172,8 +175,11 @@ public class BoardGameTests
         p.Run("drag B 0 1", "wait 1");
         Assert.Equal(Vector3.zero, cards[1].transform.localPosition);
         S.CurrentActionContext = null;
-        p.Do("drag A 0 1");
+        p.Run("drag A 0 1", "wait 1");
         Assert.Equal("ActionsDeck", cards[0].transform.parent.name);
+        Assert.Equal(1, P(0).CardHand().CardAmount());
+        Assert.Equal("1\n", p.Do("get Hand0 Transform.childCount"));
+        Assert.Contains("Info0/Cards: 1\n", p.Do("show"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -207,13 +213,24 @@ public class BoardGameTests
         Assert.Equal(1, Days());
         P(0).RemoveSatteliteData(reduce);
         Assert.Equal(2, Days());
-        var step = Cards("SatelliteDataDeck").First(c => c.CardSO.Passive is MoveStepAfterRollSO);
-        P(0).GiveSatteliteData(step);
+        var steps = Cards("SatelliteDataDeck").Where(c => c.CardSO.Passive is MoveStepAfterRollSO).ToArray();
+        P(0).GiveSatteliteData(steps[0]);
+        P(0).GiveSatteliteData(steps[1]);
+        P(0).RemoveSatteliteData(steps[0]);
         Engine.Seed(Seed);
         p.Run("click Roll", "wait 6");
         Assert.Equal(Face + 1, P(0).PositionIdx);
-        P(0).RemoveSatteliteData(step);
+        // The extra step lands on an order space: the turn waits for its offer.
+        Assert.True(Offer());
+        Assert.DoesNotContain("Canvas/Pass/Label", p.Do("show"));
+        p.Do("click DenyGroup/Deny");
+        Assert.Contains("Canvas/Pass/Label", p.Do("show"));
+        P(0).RemoveSatteliteData(steps[1]);
         Assert.Empty(S.PassiveActions);
+        // A computer holder steps on in its own turn.
+        P(1).GiveSatteliteData(steps[1]);
+        p.Run("click Pass", "wait 30");
+        Assert.Equal(SecondFace + 1, P(1).PositionIdx);
     }
 
     [Fact]
