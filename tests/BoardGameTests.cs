@@ -7,6 +7,8 @@ public class BoardGameTests
 {
     // With this seed the human's roll shows 5 (an empty space).
     const int Seed = 1, Face = 5;
+    // Then the second player's roll shows 6.
+    const int SecondFace = 6;
 
     static GameBoardState S => GameBoardState.Instance;
 
@@ -64,6 +66,22 @@ public class BoardGameTests
         Assert.Equal(Face, P(0).PositionIdx);
         Assert.Contains("Canvas/Pass/Label", p.Do("show"));
         Assert.DoesNotContain(Engine.SceneObjects, g => g.name == "Dice(Clone)");
+    }
+
+    [Fact]
+    public void ASecondGameStartsAfreshAndPlays()
+    {
+        var p = Boot();
+        Land(p, 1);
+        p.Run("click TakeCardDisplay/Confirm", "click Pass", "wait 30", "click Roll", "wait 6", "scene BoardGame", "wait 1");
+        Assert.Equal(4, S.Players.Count);
+        Engine.Seed(Seed);
+        p.Run("click Roll", "wait 6", "click Pass", "wait 30");
+        Assert.Equal(0, S.CurrentPlayerIndex);
+        Assert.Equal(Face, P(0).PositionIdx);
+        Assert.All(S.Players.Skip(1), pl => Assert.InRange(pl.PositionIdx, 1, 6));
+        Assert.Contains("Canvas/Roll/Label", p.Do("show"));
+        Assert.Equal(0, Engine.ExceptionCount);
     }
 
     [Fact]
@@ -142,6 +160,7 @@ public class BoardGameTests
         var p = Boot();
         Land(p, 3);
         Land(p, 5);
+        Assert.Contains("Info0/Cards: 2\n", p.Do("show"));
         var cards = P(0).CardHand().GetComponentsInChildren<PlayingCard>();
         cards[0].name = "A";
         cards[1].name = "B";
@@ -156,8 +175,11 @@ public class BoardGameTests
         p.Run("drag B 0 1", "wait 1");
         Assert.Equal(Vector3.zero, cards[1].transform.localPosition);
         S.CurrentActionContext = null;
-        p.Do("drag A 0 1");
+        p.Run("drag A 0 1", "wait 1");
         Assert.Equal("ActionsDeck", cards[0].transform.parent.name);
+        Assert.Equal(1, P(0).CardHand().CardAmount());
+        Assert.Equal("1\n", p.Do("get Hand0 Transform.childCount"));
+        Assert.Contains("Info0/Cards: 1\n", p.Do("show"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -191,17 +213,28 @@ public class BoardGameTests
         Assert.Equal(1, Days());
         P(0).RemoveSatteliteData(reduce);
         Assert.Equal(2, Days());
-        var step = Cards("SatelliteDataDeck").First(c => c.CardSO.Passive is MoveStepAfterRollSO);
-        P(0).GiveSatteliteData(step);
+        var steps = Cards("SatelliteDataDeck").Where(c => c.CardSO.Passive is MoveStepAfterRollSO).ToArray();
+        P(0).GiveSatteliteData(steps[0]);
+        P(0).GiveSatteliteData(steps[1]);
+        P(0).RemoveSatteliteData(steps[0]);
         Engine.Seed(Seed);
         p.Run("click Roll", "wait 6");
         Assert.Equal(Face + 1, P(0).PositionIdx);
-        P(0).RemoveSatteliteData(step);
+        // The extra step lands on an order space: the turn waits for its offer.
+        Assert.True(Offer());
+        Assert.DoesNotContain("Canvas/Pass/Label", p.Do("show"));
+        p.Do("click DenyGroup/Deny");
+        Assert.Contains("Canvas/Pass/Label", p.Do("show"));
+        P(0).RemoveSatteliteData(steps[1]);
         Assert.Empty(S.PassiveActions);
+        // A computer holder steps on in its own turn.
+        P(1).GiveSatteliteData(steps[1]);
+        p.Run("click Pass", "wait 30");
+        Assert.Equal(SecondFace + 1, P(1).PositionIdx);
     }
 
     [Fact]
-    public void AFifthOrderIsNotOffered()
+    public void AFifthOrderIsOfferedOnlyOnceOneIsPaid()
     {
         var p = Boot();
         for (int i = 0; i < 4; i++)
@@ -212,6 +245,14 @@ public class BoardGameTests
         Assert.False(Offer());
         Assert.Equal(4, P(0).OrdersAmount());
         Assert.True(S.CanCurrentPlayerPassTurn());
+        for (int i = 0; i < 5; i++)
+        {
+            P(0).LogisticChain().StepAllOrdersForward();
+        }
+        p.Do("wait 1");
+        Assert.Contains("Info0/Orders: 0\n", p.Do("show"));
+        Land(p, 5);
+        Assert.True(Offer());
     }
 
     [Fact]
@@ -255,14 +296,20 @@ public class BoardGameTests
     }
 
     [Fact]
-    public void AnEmptyDeckGivesNoCard()
+    public void AnEmptyDeckGivesNoCardAndTheTurnGoesOn()
     {
         var p = Boot();
-        while (S.ActionsDeck.PopTopCard() != null)
+        while (S.ActionsDeck.PopTopCard() != null || S.SatelliteDataDeck.PopTopCard() != null)
         {
         }
         Land(p, 3);
         Assert.Equal(0, P(0).CardHand().CardAmount());
+        Assert.Contains("Canvas/Pass/Label", p.Do("show"));
+        Land(p, 4);
+        Assert.False(Offer());
+        p.Run("click Pass", "wait 30");
+        Assert.Equal(0, S.CurrentPlayerIndex);
+        Assert.Contains("Canvas/Roll/Label", p.Do("show"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
