@@ -126,7 +126,7 @@ namespace Host.Scenes
                 var turn = Ui("Turn", infoCard.transform).transform;
                 var label = Ui("Label", turn);
                 ((RectTransform)label.transform).sizeDelta = new Vector2(1.5f, 0.3f);
-                Text("Text", label.transform, "Turn");
+                LocalisedText("Text", label.transform, "turn_ui");
                 S(infoCard, "_isMainPlayer", i == 0, "_playerTurn", turn, "_mapPointIcon", Ui("Icon", turn, typeof(Image)).transform, "_turnLabelBackground", label.transform,
                     "_cardAmountText", Text("Cards", infoCard.transform, "0"), "_orderAmountText", Text("Orders", infoCard.transform, "0"), "_creditAmountText", Text("Credits", infoCard.transform, "0"));
                 players[i] = S(Add<SpaceDataPlayer>(Go("Player" + i)), "_isPlayer", i == 0, "_positionInterpolationRatio", 10f, "_cardHand", hand, "_infoCard", infoCard,
