@@ -1,5 +1,5 @@
 /// <summary>
-/// Runs the behaviour of the space the player is standing on, under a space-handling context.
+/// Runs the behaviour of the space where the player's move landed, under a space-handling context.
 /// </summary>
 public class HandleBoardSpot : BoardGameAction
 {
