@@ -242,7 +242,7 @@ namespace Host
             return Button<Button>(name, parent, label, onClick);
         }
 
-        static T Button<T>(string name, Transform parent, string label, UnityAction onClick) where T : Button
+        internal static T Button<T>(string name, Transform parent, string label, UnityAction onClick) where T : Button
         {
             var b = Ui(name, parent, typeof(Image), typeof(T)).GetComponent<T>();
             var text = LocalisedText("Label", b.transform, label).GetComponent<TextLocaliserUI>();

@@ -205,9 +205,9 @@ namespace Host.Scenes
 
         static CustomAnimatedButton CardButton(string name, Transform parent, string key, float x)
         {
-            var b = Ui(name, parent, typeof(Image), typeof(CustomAnimatedButton));
+            var b = Button<CustomAnimatedButton>(name, parent, key, null);
             b.transform.localPosition = new Vector3(x, -1.4f, 0);
-            return Set(b.GetComponent<CustomAnimatedButton>(), "_buttonText", LocalisedText("Label", b.transform, key).GetComponent<TextLocaliserUI>());
+            return b;
         }
     }
 }

@@ -132,9 +132,8 @@ namespace Host.Scenes
 
         internal static CustomAnimatedButton Btn(string name, Transform parent, string label, Vector3 at, UnityAction onClick)
         {
-            var b = At(Ui(name, parent, typeof(Image), typeof(CustomAnimatedButton)), at).GetComponent<CustomAnimatedButton>();
-            Set(b, "_buttonText", LocalisedText("Label", b.transform, label).GetComponent<TextLocaliserUI>());
-            Wire(b.onClick, onClick);
+            var b = Button<CustomAnimatedButton>(name, parent, label, onClick);
+            At(b.gameObject, at);
             return b;
         }
 
