@@ -72,8 +72,9 @@ public class ModalWindowPanel : MonoBehaviour
         _verticalTextLayoutElement.enabled = _verticalText.GetTextSize() > _characterWrapLimit;
 
         gameObject.SetActive(true);
-        // Starts from zero scale each time, so opening always grows from nothing, even if a close
-        // tween was still running.
+        // Starts from zero scale each time, so opening always grows from nothing; a close tween
+        // still running is cancelled, so it does not deactivate the reopened window.
+        LeanTween.cancel(_tweenTarget.gameObject);
         _tweenTarget.localScale = new Vector3(0f, 0f, 0f);
         LeanTween.scale(_tweenTarget.gameObject, new Vector3(1f, 1f, 1f), _tweenTime).setEase(_inType).setIgnoreTimeScale(_ignoreTimeScale);
     }

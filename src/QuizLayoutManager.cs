@@ -67,6 +67,15 @@ public class QuizLayoutManager : MonoBehaviour
         LayoutRebuilder.ForceRebuildLayoutImmediate(bodyContainer);
     }
 
+    private void OnEnable()
+    {
+        // The first links are made in Start; a later enable links again what OnDisable unlinked.
+        if (quizManager != null)
+        {
+            HandleEventLinks(true);
+        }
+    }
+
     private void OnDisable()
     {
         HandleEventLinks(false);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class URLLoader : MonoBehaviour
@@ -71,8 +72,10 @@ public class URLLoader : MonoBehaviour
 
     private string[] GetParameters()
     {
-        // With no "?" in the address, IndexOf returns -1, so the whole address is split.
-        string[] parameters = Application.absoluteURL.Substring(Application.absoluteURL.IndexOf("?") + 1).Split('&', '=');
+        // With no "?" in the address, IndexOf returns -1, so the whole address is split. Each
+        // parameter gives a name and a value, an empty one when it has none.
+        string[] parameters = Application.absoluteURL.Substring(Application.absoluteURL.IndexOf("?") + 1).Split('&')
+            .SelectMany(parameter => (parameter + "=").Split('=').Take(2)).ToArray();
         return parameters;
     }
 }
