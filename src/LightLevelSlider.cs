@@ -11,6 +11,7 @@ public class LightLevelSlider : MonoBehaviour
     private LeanTweenType _tweenType = LeanTweenType.easeInOutSine;
 
     private Slider _slider;
+    private int _tweenId = -1;
 
     private void Awake()
     {
@@ -18,7 +19,7 @@ public class LightLevelSlider : MonoBehaviour
         _slider.value = 0f;
     }
 
-    private void Start()
+    private void OnEnable()
     {
         LightManager.Instance.OnSceneLightLevelChanged += OnSceneLightLevelChanged;
     }
@@ -34,11 +35,12 @@ public class LightLevelSlider : MonoBehaviour
         float sliderValue = lightLevel / 100;
 
         // Each change starts from the slider's current value, so a new tween continues smoothly
-        // from a tween already in progress.
-        LeanTween.value(_slider.value, sliderValue, _tweeningTime)
+        // from a tween already in progress, which is cancelled so the two never fight over the value.
+        LeanTween.cancel(_tweenId);
+        _tweenId = LeanTween.value(_slider.value, sliderValue, _tweeningTime)
             .setOnUpdate(UpdateSliderValue)
             .setEase(_tweenType)
-            .setIgnoreTimeScale(true);
+            .setIgnoreTimeScale(true).id;
     }
 
     private void UpdateSliderValue(float sliderValue)

@@ -126,7 +126,9 @@ public class LightPostManager : LightEmitterManager
             if (configLightPostSO == null)
             {
                 // Without a post asset the scene level is not restored, so this manager's light is
-                // left out of the total.
+                // left out of the total and nothing is kept to subtract on the next change.
+                _currentLightMultiplier = 0f;
+
                 return false;
             }
 

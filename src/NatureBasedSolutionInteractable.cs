@@ -30,7 +30,10 @@ public class NatureBasedSolutionInteractable : InteractableObject
                 _natureBasedSolutionVisualsList.Add(natureBasedSolutionVisuals);
             }
         }
+    }
 
+    private void OnEnable()
+    {
         // Only the first visual drives the collider; the list must hold at least one entry or this
         // index throws.
         INatureBasedSolutionVisuals natureBasedSolutionVisualsToCollider = _natureBasedSolutionVisualsList[0];

@@ -38,7 +38,7 @@ public class Star : MonoBehaviour
         _maximumBrightness = _currentBrightness;
     }
 
-    private void Start()
+    private void OnEnable()
     {
         LightManager.Instance.OnSceneLightLevelChanged += ChangeLightLevel;
     }
@@ -49,8 +49,7 @@ public class Star : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameterless overload, subscribed to the event, reapplies the stored level instead of
-    /// the scene value.
+    /// Reapplies the stored level; the event calls the overload below with the new scene level.
     /// </summary>
     public void ChangeLightLevel() => ChangeLightLevel(_lightLevel);
 

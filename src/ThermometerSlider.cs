@@ -10,6 +10,8 @@ public class ThermometerSlider : MonoBehaviour
 {
     private Slider _slider;
     private float _sceneTemperature;
+    private int _sliderTweenId = -1;
+    private int _labelTweenId = -1;
 
     [Header("Temperature Label")]
     [SerializeField] private TextMeshProUGUI _temperatureLabelText;
@@ -27,10 +29,10 @@ public class ThermometerSlider : MonoBehaviour
         _sceneTemperature = 35f;
     }
 
-    private void Start()
+    private void OnEnable()
     {
-        // Subscribed in Start so the manager's Start broadcast can reach it, depending on script
-        // order.
+        // Subscribed in OnEnable so the manager's Start broadcast reaches it, and again after the
+        // thermometer is re-enabled.
         TemperatureManager.OnSceneTemperatureChanged += OnSceneTemperatureChanged;
     }
 
@@ -44,10 +46,12 @@ public class ThermometerSlider : MonoBehaviour
         // Degrees below 35 fill downward, e.g. 31 gives 4 of 8, slider 0.5.
         float sliderValue = ValueMapper.LinearValueMapper(35f - temperature, 0, 8, 1, 0);
 
-        // tween Slider Value
-        LeanTween.value(_slider.value, sliderValue, _tweeningTime).setOnUpdate(UpdateSliderValue).setEase(_tweenType).setIgnoreTimeScale(true);
-        // tween Slider Label
-        LeanTween.value(_sceneTemperature, temperature, _tweeningTime).setOnUpdate(UpdateSliderLabel).setEase(_tweenType).setIgnoreTimeScale(true);
+        // tween Slider Value, cancelling one still running so the two never fight over the value
+        LeanTween.cancel(_sliderTweenId);
+        _sliderTweenId = LeanTween.value(_slider.value, sliderValue, _tweeningTime).setOnUpdate(UpdateSliderValue).setEase(_tweenType).setIgnoreTimeScale(true).id;
+        // tween Slider Label, likewise
+        LeanTween.cancel(_labelTweenId);
+        _labelTweenId = LeanTween.value(_sceneTemperature, temperature, _tweeningTime).setOnUpdate(UpdateSliderLabel).setEase(_tweenType).setIgnoreTimeScale(true).id;
     }
 
     private void UpdateSliderValue(float sliderValue)

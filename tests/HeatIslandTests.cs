@@ -41,6 +41,17 @@ public class HeatIslandTests
     }
 
     [Fact]
+    public void ASpotTurnedOffAndOnFreesItsColliderAfterAClick()
+    {
+        var p = Program.Boot("HeatIsland");
+        var spot = System.Linq.Enumerable.First(UnityEngine.Engine.SceneObjects, g => g.name == "RainGardens");
+        spot.SetActive(false);
+        spot.SetActive(true);
+        p.Run("click RainGardens", "wait 1");
+        Assert.Equal("True\n", Get(p, "RainGardens BoxCollider2D.enabled"));
+    }
+
+    [Fact]
     public void ASolutionCountsOnce()
     {
         var p = Program.Boot("HeatIsland");

@@ -67,6 +67,15 @@ public class LightPollutionTests
         Assert.InRange(Num(p, "LightLevel Slider.value"), 0.421f, 0.499f);
         p.Do("wait 0.5");
         Assert.Equal(0.42f, Num(p, "LightLevel Slider.value"), 4);
+        foreach (var go in Engine.SceneObjects.Where(g => g.name is "Stars" or "LightLevel").ToArray())
+        {
+            go.SetActive(false);
+            go.SetActive(true);
+        }
+        Click(p, "Moon");
+        p.Do("wait 0.5");
+        Assert.All(Find<Star>(), s => Assert.Equal(0.65f, (float)Build.Get(s, "_currentBrightness"), 4));
+        Assert.Equal(0.35f, Num(p, "LightLevel Slider.value"), 4);
     }
 
     [Fact]

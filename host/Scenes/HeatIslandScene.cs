@@ -12,7 +12,7 @@ namespace Host.Scenes
         public static void Build()
         {
             MainCamera();
-            // The thermometer comes first so its Start subscribes before the manager's Start sends the temperature.
+            // The thermometer subscribes in OnEnable, before the manager's Start sends the temperature.
             var canvas = Canvas();
             var thermometer = Slider("Thermometer", canvas, 0, 1, 1);
             Set(Add<ThermometerSlider>(thermometer.gameObject), "_temperatureLabelText", Text("Temperature", thermometer.transform, "35ºC"));

@@ -16,7 +16,7 @@ namespace Host.Scenes
             Go("LightManager", null, typeof(LightManager));
             var router = Add<LightEmitterRouter>(Go("LightEmitterRouter"));
 
-            // Stars and the level slider come first so their Start subscribes before the first level changes.
+            // Stars and the level slider subscribe in OnEnable, so LightManager comes before them.
             var starMaterial = new Material("Star");
             starMaterial.SetFloat("_Clip_Threshold", 1);
             starMaterial.SetFloat("_Brightness_Power", 4);
