@@ -17,6 +17,7 @@ public class AskPlayerForInput : BoardGameAction
     public AskPlayerForInput(int playerId, BoardGameAction followingAction)
     {
         this.playerId = playerId;
+        this.followingAction = followingAction;
     }
 
     public override bool IsLegal(GameBoardState gameState)

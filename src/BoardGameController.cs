@@ -125,9 +125,12 @@ public class BoardGameController : MonoBehaviour
         _gameState.CurrentPlayerIndex++;
 
         // Past the last player, NextRound queues a round step that resets the index and passes the
-        // turn again.
+        // turn again; that pass starts the first turn, so this one ends here.
         if (_gameState.CurrentPlayerIndex >= BoardGameSettings.Instance.PlayerAmount)
+        {
             NextRound();
+            return;
+        }
 
         _uiController.UpdateUI(_gameState);
         _uiController.SetPassTurnButtonVisibility(false);

@@ -142,8 +142,7 @@ public class CardHand : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         _hoveredCard = null;
         card.CardVisual.SendToPreviousOrderPosition();
 
-        if (_bringToFront)
-            SetCardBaseScale(card);
+        SetCardBaseScale(card);
     }
 
     private void CardBeginDrag(PlayingCard card)
@@ -287,10 +286,11 @@ public class CardHand : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 
     private void SetCardBaseScale(PlayingCard card)
     {
-        // Opponent cards are scaled to zero, but the checks below still apply after that.
+        // Opponent cards are scaled to zero and stay hidden.
         if (!_isPlayer)
         {
             card.CardVisual.ScaleVisual(Vector3.zero, 0.1f, LeanTweenType.easeInOutCubic);
+            return;
         }
 
         if(_isHandHovered)

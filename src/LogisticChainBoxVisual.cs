@@ -42,8 +42,9 @@ public class LogisticChainBoxVisual : MonoBehaviour
         if (children > 0)
         {
             // Always removes the last child, so day indices of the remaining points stay
-            // unchanged.
+            // unchanged. Detached first, as Destroy is deferred, so childCount drops at once.
             Transform lastOrderPoint = _orderPoints.transform.GetChild(children - 1);
+            lastOrderPoint.SetParent(null);
             Destroy(lastOrderPoint.gameObject);
         }
     }
@@ -52,8 +53,8 @@ public class LogisticChainBoxVisual : MonoBehaviour
     {
         int children = _orderPoints.transform.childCount;
 
-        // Counts locally because Destroy is deferred and childCount would not drop within this
-        // call. A negative target never matches and loops forever.
+        // Counts along with childCount, which added and removed points change at once. A negative
+        // target never matches and loops forever.
         while (children != amountOfPoints)
         {
             if (children < amountOfPoints)

@@ -32,7 +32,8 @@ public class OrderPointVisual : MonoBehaviour
     public void ShowMarkerAndText(int orderAmount)
     {
         // Activated before the grow tween so the tween is visible; scales back from zero after a
-        // hide.
+        // hide, whose running tween is cancelled so its end does not deactivate the marker.
+        LeanTween.cancel(_marker.gameObject);
         _marker.gameObject.SetActive(true);
         LeanTween.scale(_marker.gameObject, Vector3.one, 0.3f).setEaseInOutCubic();
 

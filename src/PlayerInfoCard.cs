@@ -12,6 +12,7 @@ public class PlayerInfoCard : MonoBehaviour
     /// Full label size captured in Awake; tweens animate width between 0 and this width.
     /// </summary>
     private Vector2 _turnLabelSize;
+    private bool _hidingTurn;
 
     [Header("Resources")]
     [SerializeField] private TextMeshProUGUI _cardAmountText;
@@ -72,11 +73,15 @@ public class PlayerInfoCard : MonoBehaviour
 
     public void ShowPlayerTurn()
     {
-        // Already shown; restarting would replay the pop-in.
-        if (_playerTurn.gameObject.activeSelf)
+        // Already shown; restarting would replay the pop-in. A running hide is cancelled instead.
+        if (_playerTurn.gameObject.activeSelf && !_hidingTurn)
         {
             return;
         }
+
+        LeanTween.cancel(_turnLabelBackground.gameObject);
+        LeanTween.cancel(_mapPointIcon.gameObject);
+        _hidingTurn = false;
         
         _playerTurn.gameObject.SetActive(true);
         _mapPointIcon.localScale = Vector3.zero;
@@ -99,6 +104,7 @@ public class PlayerInfoCard : MonoBehaviour
             return;
         }
 
+        _hidingTurn = true;
         // Only the main player's label was expanded, so only it shrinks before the icon.
         if (_isMainPlayer)
         {
@@ -106,8 +112,7 @@ public class PlayerInfoCard : MonoBehaviour
             {
                 LeanTween.scale(_mapPointIcon.gameObject, Vector3.zero, 0.2f).setEaseInOutCubic().setIgnoreTimeScale(true).setOnComplete(() =>
                 {
-                    // Deactivated last so ShowPlayerTurn's activeSelf check stays true until
-                    // hiding finishes.
+                    // Deactivated last; ShowPlayerTurn cancels this while hiding runs.
                     _playerTurn.gameObject.SetActive(false);
                 });
             });

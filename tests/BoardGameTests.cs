@@ -132,6 +132,30 @@ public class BoardGameTests
     }
 
     [Fact]
+    public void TheRoundStepStartsTheFirstTurnOnce()
+    {
+        var p = Boot();
+        Engine.Seed(Seed);
+        p.Run("click Roll", "wait 6");
+        BoardGameActionContext started = null;
+        S.OnFinishedPendingActions += done => started ??= S.CurrentActionContext as WaitingForDiceRollContext;
+        p.Run("click Pass", "wait 30");
+        Assert.NotNull(started);
+        Assert.Same(started, S.CurrentActionContext);
+    }
+
+    [Fact]
+    public void ChainPointsFollowTheDaysWhenSeveralGoAtOnce()
+    {
+        var p = Boot();
+        var box = Find<LogisticChainBoxVisual>("Supplier");
+        box.SetOrderPoints(4);
+        box.SetOrderPoints(1);
+        p.Do("wait 1");
+        Assert.Equal("1\n", p.Do("get Chain0/Supplier/Points Transform.childCount"));
+    }
+
+    [Fact]
     public void TabsSwitchScreensShowingChainsAndBoughtData()
     {
         var p = Boot();
@@ -181,6 +205,16 @@ public class BoardGameTests
         Assert.Equal("1\n", p.Do("get Hand0 Transform.childCount"));
         Assert.Contains("Info0/Cards: 1\n", p.Do("show"));
         Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AnOpponentsCardStaysHidden()
+    {
+        var p = Boot();
+        var card = S.ActionsDeck.PopTopCard();
+        P(1).AddCardToHand(card);
+        p.Do("wait 1");
+        Assert.Equal(Vector3.zero, card.CardVisual.transform.localScale);
     }
 
     [Fact]
@@ -299,12 +333,14 @@ public class BoardGameTests
     public void AnEmptyDeckGivesNoCardAndTheTurnGoesOn()
     {
         var p = Boot();
-        while (S.ActionsDeck.PopTopCard() != null || S.SatelliteDataDeck.PopTopCard() != null)
+        while (S.ActionsDeck.PopTopCard() != null || S.SatelliteDataDeck.PopTopCard() != null || S.OrdersDeck.PopTopCard() != null)
         {
         }
         Land(p, 3);
         Assert.Equal(0, P(0).CardHand().CardAmount());
         Assert.Contains("Canvas/Pass/Label", p.Do("show"));
+        Land(p, 4);
+        Assert.False(Offer());
         Land(p, 4);
         Assert.False(Offer());
         p.Run("click Pass", "wait 30");
