@@ -55,6 +55,10 @@ public class AsteroidsPlayer : MonoBehaviour
     {
         // Direction events arrive only while the Asteroids action map is active.
         InputManager.PlayerInput.SwitchCurrentActionMap("Asteroids");
+    }
+
+    private void OnEnable()
+    {
         HandleEventsConnection(true);
     }
 

@@ -163,9 +163,10 @@ public class Debris : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // A piece whose scale equals _minSize exactly splits into nothing and only emits
-        // particles.
-        var debrisAmmount = transform.localScale.x == _minSize ? 0 : _debrisWithCollision;
+        // A piece no larger than twice _minSize splits into nothing and only emits particles.
+        // Splits are drawn between _minSize and their piece's scale, so they never reach _minSize
+        // itself; this bound is what ends the splitting.
+        var debrisAmmount = transform.localScale.x <= 2 * _minSize ? 0 : _debrisWithCollision;
 
         for (var i = 0; i < debrisAmmount; i++)
         {

@@ -42,7 +42,8 @@ public class DebrisSpawner : MonoBehaviour
     {
         if (Instance != null)
         {
-            // A duplicate destroys itself, so only the first instance subscribes to the slider.
+            // A duplicate destroys itself, so only the first instance subscribes to the slider (in
+            // OnEnable).
             Destroy(gameObject);
         }
         else
@@ -54,6 +55,13 @@ public class DebrisSpawner : MonoBehaviour
             _spawnRadius = _spawnArea.radius;
             _spawnCenter = transform.position + (Vector3)_spawnArea.offset;
             _debrisList = new List<Debris>();
+        }
+    }
+
+    private void OnEnable()
+    {
+        if (Instance == this)
+        {
             _debrisSlider.OnSliderValueUpdated += DebrisSliderUpdated;
         }
     }

@@ -24,14 +24,17 @@ public class GPSAnimationController : MonoBehaviour
         // shown yet.
         HandleButtonInteractivity(0);
 
-        foreach (GPSSatallite sat in _gpsStallites)
-            sat.OnAnimationEnd += HandleAnimationStep;
-
         _firstStepMapMarker.gameObject.SetActive(false);
         foreach (MapMarker marker in _secondStepMarkers)
             marker.gameObject.SetActive(false);
 
         _locationMapMarker.gameObject.SetActive(false);
+    }
+
+    private void OnEnable()
+    {
+        foreach (GPSSatallite sat in _gpsStallites)
+            sat.OnAnimationEnd += HandleAnimationStep;
     }
 
     private void OnDisable()

@@ -94,8 +94,8 @@ public class GPSSatallite : MonoBehaviour
         // from the wireframe edge to the satellite; the zone starts when the edge reaches the
         // origin.
         float expectedRadius = Mathf.Pow(_signalZone.GameObject.transform.position.x, 2f) + Mathf.Pow(_signalZone.GameObject.transform.position.y, 2f);
-        // Capped at about 1001 frames, so the zone still starts if the radius never falls within
-        // tolerance.
+        // Capped at about 1001 frames, so the zone still starts if the radius never reaches the
+        // value.
         while (iterations <= 1000)
         {
             var a = _signalWireframe.RadiusPoint.position;
@@ -105,9 +105,9 @@ public class GPSSatallite : MonoBehaviour
 
             float actualRadius = Mathf.Pow(Vector3.Distance(a, b), 2f);
 
-            // Tolerance of ±0.05 on the squared value; with expected 4 (a distance of 2), a match
-            // needs 3.95 to 4.05.
-            if (actualRadius >= expectedRadius - 0.05 && actualRadius <= expectedRadius + 0.05)
+            // Tolerance of 0.05 below the squared value; with expected 4 (a distance of 2), a match
+            // needs 3.95 or more, so a radius that grows past the value in one frame still counts.
+            if (actualRadius >= expectedRadius - 0.05)
                 break;
 
             iterations++;

@@ -12,9 +12,10 @@ public class Lightbulb : MonoBehaviour
 
     private void Awake()
     {
-        // Reading material on an Image returns the shared material, so the radius change reaches
-        // every user of it.
-        _lightEffectMaterial = _lightEffect.material;
+        // Reading material on an Image returns the shared material, so the bulb sets its own copy
+        // on the image and the radius change reaches only this bulb.
+        _lightEffectMaterial = new Material(_lightEffect.material);
+        _lightEffect.material = _lightEffectMaterial;
         _lightEffectMaterial.SetFloat("_LightRadius", 0f);
     }
 

@@ -38,12 +38,17 @@ public class SolarPanel : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
     {
+        if (_sunInstance == null)
+        {
+            return;
+        }
+
         _isReceivingLight = IsReceivingLight(out _percentageOfReceivedLight);
     }
 
     private void Update()
     {
-        if (_debugMode)
+        if (_debugMode && _sunInstance != null)
         {
             DebugLines();
         }

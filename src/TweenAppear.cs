@@ -38,6 +38,9 @@ public class TweenAppear : MonoBehaviour
     public void Tween()
     {
         gameObject.SetActive(true);
+        // Enabling an inactive object runs OnEnable, which may already have started this tween;
+        // it is cancelled so only one runs and the callback fires once.
+        LeanTween.cancel(gameObject);
         // Ignoring time scale lets the tween run while timeScale is 0.
         LeanTween.scale(gameObject, Vector3.one, tweenTime).setOnComplete(OnComplete).setEase(inType).setIgnoreTimeScale(_ignoreTimeScale);
     }

@@ -72,6 +72,18 @@ public class AsteroidsTests
     }
 
     [Fact]
+    public void SatelliteSteersAfterBeingDisabledAndEnabledAgain()
+    {
+        var p = Program.Boot("Asteroids");
+        var sat = G("Satellite");
+        sat.SetActive(false);
+        p.Do("wait 0.1");
+        sat.SetActive(true);
+        p.Run("key Right down", "wait 0.5");
+        Assert.True(sat.GetComponent<Rigidbody2D>().velocity.x > 1);
+    }
+
+    [Fact]
     public void PausePanelSwapsToDynamicTurningAndNoseThrust()
     {
         var p = Program.Boot("Asteroids");

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -87,5 +88,30 @@ public class GPSTests
         p.Run("click Previous", "click Next", "click Previous", "wait 1.5");
         Assert.Equal("0\n", p.Do("get GPSAnimationController GPSAnimationController._animationStep"));
         Assert.Equal("F", Active(p, "Satellite1/Zone"));
+    }
+
+    [Fact]
+    public void TheZoneStartsWhenTheWireframeGrowsPastTheReceiverInOneFrame()
+    {
+        var p = Steps(0);
+        p.Do("click Next");
+        // Frames of 1/30 s from here, as at 30 frames a second: the squared radius goes from 3.93 to 4.07 in one frame.
+        Time.timeScale = 2;
+        p.Do("wait 1.75");
+        Assert.Equal("(4, 4, 1)\n", p.Do("get Satellite1/Zone Transform.localScale"));
+        Assert.Equal("1\n", p.Do("get GPSAnimationController GPSAnimationController._animationStep"));
+    }
+
+    [Fact]
+    public void StepsGoOnAfterTheControllerIsDisabledAndEnabledAgain()
+    {
+        var p = Steps(1);
+        var controller = Engine.SceneObjects.First(g => g.name == "GPSAnimationController");
+        controller.SetActive(false);
+        p.Do("wait 0.1");
+        controller.SetActive(true);
+        p.Run("click Next", "wait 3.5");
+        Assert.Equal("2\n", p.Do("get GPSAnimationController GPSAnimationController._animationStep"));
+        Assert.Equal("FTTF", Active(p, Markers.Split(' ')));
     }
 }

@@ -113,6 +113,19 @@ public class KesslerTests
     }
 
     [Fact]
+    public void SplitSizedPiecesMakeNoSplits()
+    {
+        // Splits are drawn between the minimum size 0.1 and their piece's size, so 0.1 itself is never met.
+        var p = Boot(2);
+        var pieces = Pieces();
+        pieces[0].transform.localScale = pieces[1].transform.localScale = Vector3.one * 0.15f;
+        pieces[0].transform.position = pieces[1].transform.position;
+        p.Do("wait 0.1");
+        Assert.Empty(Pieces());
+        Assert.Equal(80, Orbit("FrontOrbit").particleCount);
+    }
+
+    [Fact]
     public void CountFollowsTheSliderBothWays()
     {
         var p = Boot(1);

@@ -128,6 +128,27 @@ public class SolarAlignGameTests
     }
 
     [Fact]
+    public void PanelWithTheSunClearedRaisesNothing()
+    {
+        var p = Boot();
+        Find("SolarPanel").GetComponent<SolarPanel>().SetCurrentSunInstance(null);
+        p.Do("wait 0.5");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TweenOnTheHiddenNextRoundButtonCompletesOnce()
+    {
+        var p = Boot();
+        var appear = Find("NextRound").GetComponent<TweenAppear>();
+        int completed = 0;
+        ((UnityEngine.Events.UnityEvent)Build.Get(appear, "onCompleteCallback")).AddListener(() => completed++);
+        appear.Tween();
+        p.Do("wait 0.5");
+        Assert.Equal(1, completed);
+    }
+
+    [Fact]
     public void ScoreFallsAsTheGapGrows()
     {
         float Score(float gap)
