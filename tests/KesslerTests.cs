@@ -102,27 +102,16 @@ public class KesslerTests
     [Fact]
     public void PieceAtMinimumSizeMakesNoSplits()
     {
+        // Splits are drawn between the minimum size 0.1 and their piece's size, so a split's 0.15 splits no more.
         var p = Boot(4);
         var pieces = Pieces();
-        pieces[0].transform.localScale = pieces[1].transform.localScale = Vector3.one * 0.1f;
+        pieces[0].transform.localScale = Vector3.one * 0.1f;
+        pieces[1].transform.localScale = Vector3.one * 0.15f;
         pieces[0].transform.position = pieces[1].transform.position;
         pieces[3].transform.position = pieces[2].transform.position;
         p.Do("wait 0.1");
         Assert.Equal(6, Pieces().Count);
         Assert.Equal(160, Orbit("FrontOrbit").particleCount);
-    }
-
-    [Fact]
-    public void SplitSizedPiecesMakeNoSplits()
-    {
-        // Splits are drawn between the minimum size 0.1 and their piece's size, so 0.1 itself is never met.
-        var p = Boot(2);
-        var pieces = Pieces();
-        pieces[0].transform.localScale = pieces[1].transform.localScale = Vector3.one * 0.15f;
-        pieces[0].transform.position = pieces[1].transform.position;
-        p.Do("wait 0.1");
-        Assert.Empty(Pieces());
-        Assert.Equal(80, Orbit("FrontOrbit").particleCount);
     }
 
     [Fact]
