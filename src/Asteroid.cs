@@ -75,21 +75,21 @@ public class Asteroid : MonoBehaviour
             // Pick random position near asteroid
             Vector2 position = Vector2.zero;
             // True once a free position has been found.
-            bool positionNotFound = false;
+            bool positionFound = false;
             int loopAmount = 100, index = 0;
             // Up to 100 tries. If every try overlaps, this piece is skipped.
-            while (!positionNotFound && index < loopAmount)
+            while (!positionFound && index < loopAmount)
             {
                 index++;
                 position = transform.position;
                 position += Random.insideUnitCircle;
 
-                positionNotFound = (Physics2D.OverlapCircleAll(
+                positionFound = (Physics2D.OverlapCircleAll(
                     position, _boxCollider.size.x * 0.4f, _layersAsteroidsCannotSpawnOn).Length == 0);
             }
 
             // Handle asteroid instantiation
-            if (positionNotFound)
+            if (positionFound)
             {
                 Asteroid asteroidCopy = Instantiate(this, position, transform.rotation);
                 Vector2 trajectory = new Vector2(position.x - transform.position.x,

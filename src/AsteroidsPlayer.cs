@@ -80,12 +80,12 @@ public class AsteroidsPlayer : MonoBehaviour
     {
         if (connect)
         {
-            _inputManager.OnAsteroidsDirectionAction += InputReader_OnDirectionEvent;
+            _inputManager.OnAsteroidsDirectionAction += InputManager_OnAsteroidsDirectionAction;
             _healthComponent.OnDied += HealthComponent_OnDied;
         }
         else
         {
-            _inputManager.OnAsteroidsDirectionAction -= InputReader_OnDirectionEvent;
+            _inputManager.OnAsteroidsDirectionAction -= InputManager_OnAsteroidsDirectionAction;
             _healthComponent.OnDied -= HealthComponent_OnDied;
         }
     }
@@ -104,21 +104,21 @@ public class AsteroidsPlayer : MonoBehaviour
     /// <summary>
     /// Each event stores the held state of one direction until the next event for that direction.
     /// </summary>
-    private void InputReader_OnDirectionEvent(Direction inputDirection, bool inputToggle)
+    private void InputManager_OnAsteroidsDirectionAction(Direction inputDirection, bool held)
     {
         switch (inputDirection)
         {
             case Direction.Up:
-                _inputStruct.UpInput = inputToggle;
+                _inputStruct.UpInput = held;
                 break;
             case Direction.Down:
-                _inputStruct.DownInput = inputToggle;
+                _inputStruct.DownInput = held;
                 break;
             case Direction.Right:
-                _inputStruct.RightInput = inputToggle;
+                _inputStruct.RightInput = held;
                 break;
             case Direction.Left:
-                _inputStruct.LeftInput = inputToggle;
+                _inputStruct.LeftInput = held;
                 break;
         }
     }

@@ -94,10 +94,10 @@ public class Debris : MonoBehaviour
         var distanceFromEarthSqr = (currentPos - _earthPosition).sqrMagnitude;
         // True when velocity points away from the earth (dot below -0.1). A piece that has just
         // reversed points inward, so it is not flipped again on the next step.
-        var goingRight = Vector3.Dot(particleVelocity, _earthPosition - currentPos) < -0.1;
+        var movingAway = Vector3.Dot(particleVelocity, _earthPosition - currentPos) < -0.1;
 
         // Squared distances are compared to avoid a square root.
-        if (distanceFromEarthSqr >= _orbitRange * _orbitRange && goingRight)
+        if (distanceFromEarthSqr >= _orbitRange * _orbitRange && movingAway)
         {
             ReverseDirection();
         }
@@ -170,8 +170,8 @@ public class Debris : MonoBehaviour
 
         for (var i = 0; i < debrisAmmount; i++)
         {
-            var objectPool = ObjectPool.Instance.GetGameObject();
-            objectPool.TryGetComponent(out Debris split);
+            var pooledObject = ObjectPool.Instance.GetGameObject();
+            pooledObject.TryGetComponent(out Debris split);
             // If the pool returns no Debris, the method stops here: no particles are emitted and
             // this piece is not returned to the pool.
             if (split == null)

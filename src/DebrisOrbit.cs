@@ -41,19 +41,17 @@ public class DebrisOrbit : MonoBehaviour
         for (var i = 0; i < numParticlesAlive; i++)
         {
             var dirEarth = Earth.position - _particles[i].position;
-            // Holds the plain distance, not its square, so it is compared directly with
-            // OrbitRange.
-            var distEarthSqr = dirEarth.magnitude;
+            var distEarth = dirEarth.magnitude;
 
             // MaxSpeed at the earth, MinSpeed at OrbitRange. With the defaults, distance 1.75
             // gives t 0.5 and speed 3.
-            var speed = Mathf.Lerp(MinSpeed, MaxSpeed, 1 - distEarthSqr / OrbitRange);
+            var speed = Mathf.Lerp(MinSpeed, MaxSpeed, 1 - distEarth / OrbitRange);
             speed = Mathf.Clamp(speed, MinSpeed, MaxSpeed);
             _particles[i].velocity = _particles[i].totalVelocity.normalized * speed;
             // y is zeroed to keep particles in the x-z plane, the plane EmitDebris also uses.
             _particles[i].velocity = new Vector3(_particles[i].velocity.x, 0, _particles[i].velocity.z);
 
-            if (distEarthSqr >= OrbitRange && Vector3.Dot(_particles[i].totalVelocity, dirEarth) < -0.1)
+            if (distEarth >= OrbitRange && Vector3.Dot(_particles[i].totalVelocity, dirEarth) < -0.1)
             {
                 _particles[i].velocity *= -1;
 

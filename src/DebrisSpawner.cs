@@ -110,11 +110,11 @@ public class DebrisSpawner : MonoBehaviour
                 validSpawnPosition = true;
                 // The square root spreads points evenly over the disc area. Without it, points
                 // cluster at the centre. Half of all points land within 0.707 of the radius.
-                var t = _spawnRadius * Mathf.Sqrt(Random.value);
+                var radius = _spawnRadius * Mathf.Sqrt(Random.value);
                 var theta = Random.value * 2 * Mathf.PI;
 
-                var x = _spawnCenter.x + t * Mathf.Cos(theta);
-                var y = _spawnCenter.y + t * Mathf.Sin(theta);
+                var x = _spawnCenter.x + radius * Mathf.Cos(theta);
+                var y = _spawnCenter.y + radius * Mathf.Sin(theta);
                 finalPosition = new Vector3(x, y);
 
                 foreach (var spawned in _debrisList)
@@ -131,8 +131,8 @@ public class DebrisSpawner : MonoBehaviour
                 attempts++;
             } while (!validSpawnPosition && attempts <= 100);
 
-            var objectPool = ObjectPool.Instance.GetGameObject();
-            objectPool.TryGetComponent(out Debris debris);
+            var pooledObject = ObjectPool.Instance.GetGameObject();
+            pooledObject.TryGetComponent(out Debris debris);
             if (debris == null)
             {
                 // If the pool yields no Debris, adding stops and the list stays shorter than
@@ -158,9 +158,9 @@ public class DebrisSpawner : MonoBehaviour
         while (debrisAmmount < _debrisList.Count)
         {
             // Pieces are removed at random, not in the order they were added.
-            var pos = Random.Range(0, _debrisList.Count);
+            var index = Random.Range(0, _debrisList.Count);
 
-            var toRemove = _debrisList[pos];
+            var toRemove = _debrisList[index];
             _debrisList.Remove(toRemove);
             toRemove.Destroy();
         }

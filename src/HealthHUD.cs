@@ -63,8 +63,8 @@ public class HealthHUD : MonoBehaviour
 
     private void AddIcon()
     {
-        var healIcon = Instantiate(_healthIconPrefab, transform);
-        _healthIcons.Add(healIcon);
+        var healthIcon = Instantiate(_healthIconPrefab, transform);
+        _healthIcons.Add(healthIcon);
     }
 
     private void UpdateHUDToFullHealth()
