@@ -95,13 +95,13 @@ public class BoardGameController : MonoBehaviour
         _gameState.ActionsDeck = _actionsDeck;
         _gameState.ChanceDeck = _chanceDeck;
 
-        int player = 0;
+        int playerId = 0;
         foreach (var spaceDataPlayer in _spaceDataPlayers)
         {
             // List order gives the Id, and that Id indexes Players and CurrentPlayerIndex.
             _gameState.Players.Add(spaceDataPlayer);
 
-            spaceDataPlayer.Id = player;
+            spaceDataPlayer.Id = playerId;
 
             // Every piece starts on board space 0 with 20 credits.
             var playerPos = _gameState.GameBoard.BoardSpaces[0].PlacePlayerPiece(spaceDataPlayer);
@@ -111,7 +111,7 @@ public class BoardGameController : MonoBehaviour
             spaceDataPlayer.OnOrderPayout += PayoutOrder;
             spaceDataPlayer.OnCardPlay += PlayerPlayedCard;
 
-            ++player;
+            ++playerId;
         }
 
         _gameState.CurrentPlayerIndex = 0;

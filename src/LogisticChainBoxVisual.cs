@@ -32,8 +32,8 @@ public class LogisticChainBoxVisual : MonoBehaviour
 
     public void AddOrderPoint()
     {
-        OrderPointVisual orderPointGO = Instantiate(_orderPointPrefab, _orderPoints.transform);
-        orderPointGO.SetColor(_color);
+        OrderPointVisual orderPoint = Instantiate(_orderPointPrefab, _orderPoints.transform);
+        orderPoint.SetColor(_color);
     }
 
     public void RemoveOrderPoint()

@@ -14,19 +14,19 @@ public class MovePlayerBackwardToNextPlayerSO : CardAbility
 
         SpaceDataPlayer closestPlayer = null;
         // Distances of 50 or more are never chosen by the first pass.
-        int minPropperty = 50;
+        int minDistance = 50;
 
         foreach (var player in gs.Players)
         {
             if (player == context.TargetPlayer)
                 continue;
 
-            int propertyFromTargetPlayer = context.TargetPlayer.PositionIdx - player.PositionIdx;
+            int distanceFromTargetPlayer = context.TargetPlayer.PositionIdx - player.PositionIdx;
 
-            if (minPropperty > propertyFromTargetPlayer && propertyFromTargetPlayer > 0)
+            if (minDistance > distanceFromTargetPlayer && distanceFromTargetPlayer > 0)
             {
                 closestPlayer = player;
-                minPropperty = propertyFromTargetPlayer;
+                minDistance = distanceFromTargetPlayer;
             }
         }
 

@@ -13,19 +13,19 @@ public class MovePlayerForwardToClosestSO : CardAbility
         var playerId = gs.GetPlayerId(context.TargetPlayer);
 
         SpaceDataPlayer closestPlayer = null;
-        int minPropperty = 50;
+        int minDistance = 50;
 
         foreach(var player in gs.Players)
         {
             if (player == context.TargetPlayer)
                 continue;
 
-            int propertyFromTargetPlayer = player.PositionIdx - context.TargetPlayer.PositionIdx;
+            int distanceFromTargetPlayer = player.PositionIdx - context.TargetPlayer.PositionIdx;
 
-            if (minPropperty > propertyFromTargetPlayer && propertyFromTargetPlayer > 0)
+            if (minDistance > distanceFromTargetPlayer && distanceFromTargetPlayer > 0)
             {
                 closestPlayer = player;
-                minPropperty = propertyFromTargetPlayer;
+                minDistance = distanceFromTargetPlayer;
             }
         }
 

@@ -34,9 +34,7 @@ public class SatelliteDataVisual : MonoBehaviour
     {
         List<PlayingCard> cardList = _controller.GetDataCards();        
 
-        // Despite the name, this ends up holding the controller cards that are not yet displayed
-        // and are waiting for a slot.
-        List<PlayingCard> cardsToRemove = new List<PlayingCard>(cardList);
+        List<PlayingCard> cardsToDisplay = new List<PlayingCard>(cardList);
 
         for (int i = 0; i < _displayedCardsList.Count; i++)
         {
@@ -44,7 +42,7 @@ public class SatelliteDataVisual : MonoBehaviour
 
             if(cardList.Contains(currentCard))
             {
-                cardsToRemove.Remove(currentCard);
+                cardsToDisplay.Remove(currentCard);
             }
             else
             {
@@ -61,17 +59,17 @@ public class SatelliteDataVisual : MonoBehaviour
         // until a later call.
         foreach (Transform slot in _cardSlots)
         {
-            // Return if there are no cards to remove, meaning no extra cards in list
+            // Return if there are no cards to display, meaning no extra cards in list
             // and no cards to add, since there wasn't an empty slot available.
             // In other words, break out of the foreach.
-            if (cardsToRemove.Count == 0)
+            if (cardsToDisplay.Count == 0)
                 return;
 
             // If children count is 0, then there is no card in this slot, the card can be displayed in this slot
             if (slot.transform.childCount <= 0) // To check if it is clean
             {
                 // Adding the card at the first position of the list, then removing it.
-                PlayingCard card = cardsToRemove[0];
+                PlayingCard card = cardsToDisplay[0];
 
                 card.transform.SetParent(slot); // Setting parent transform to stay inside of a mask object
                 card.transform.position = slot.transform.position;
@@ -85,7 +83,7 @@ public class SatelliteDataVisual : MonoBehaviour
                 
                 card.EnableInteractions(true);
                 _displayedCardsList.Add(card);
-                cardsToRemove.RemoveAt(0);
+                cardsToDisplay.RemoveAt(0);
             }
         }
     }

@@ -89,11 +89,11 @@ public class SpaceDataPlayer : MonoBehaviour
     /// </summary>
     public void RemoveSatteliteData(PlayingCard dataCard){
         _satelliteDataList.Remove(dataCard);
-        var removeContext = new CardPassiveContext{ TargetPlayer = this};
-        dataCard.CardSO.Passive?.RemovePassive(removeContext);
+        var passiveContext = new CardPassiveContext{ TargetPlayer = this};
+        dataCard.CardSO.Passive?.RemovePassive(passiveContext);
         foreach(PlayingCard data in _satelliteDataList){
             if(data.CardSO.Passive == dataCard.CardSO.Passive){
-                data.CardSO.Passive?.ApplyPassive(removeContext);
+                data.CardSO.Passive?.ApplyPassive(passiveContext);
             }
         }
     }
