@@ -39,10 +39,10 @@ public class FlexibleGridLayout : LayoutGroup
 	{
 		base.CalculateLayoutInputHorizontal();
 
-		int rectChildrenPerRow = 0;
+		int childCount = 0;
 		if(countInactiveChildren)
 		{
-			rectChildrenPerRow = transform.childCount;
+			childCount = transform.childCount;
 		}
 		else
 		{
@@ -50,7 +50,7 @@ public class FlexibleGridLayout : LayoutGroup
 			{
 				if(child.gameObject.activeSelf) 
 				{
-					rectChildrenPerRow++;
+					childCount++;
 				}
 			}
 		}
@@ -61,7 +61,7 @@ public class FlexibleGridLayout : LayoutGroup
 		{
 			fitColumns = true;
 			fitRows = true;
-			float squareRoot = Mathf.Sqrt(rectChildrenPerRow);
+			float squareRoot = Mathf.Sqrt(childCount);
 			rows = Mathf.CeilToInt(squareRoot);
 			columns = Mathf.CeilToInt(squareRoot);
 
@@ -71,12 +71,12 @@ public class FlexibleGridLayout : LayoutGroup
 		{
 			// Width and FixedColumns keep the column count and derive rows, so 10 children in 3
 			// columns gives 4 rows.
-			rows = Mathf.CeilToInt(rectChildrenPerRow / (float)columns);
+			rows = Mathf.CeilToInt(childCount / (float)columns);
 		}
 
 		if(fitType == FitType.Height || fitType == FitType.FixedRows)
 		{
-			columns = Mathf.CeilToInt(rectChildrenPerRow / (float)rows);
+			columns = Mathf.CeilToInt(childCount / (float)rows);
 		}
 
 		float parentWidth = rectTransform.rect.width;

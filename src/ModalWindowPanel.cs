@@ -190,11 +190,11 @@ public class ModalWindowPanel : MonoBehaviour
     {
         bool hasAlternateText = !string.IsNullOrEmpty(alternateText.value);
         bool hasAlternateAction = alternateAction != null;
-        bool showDeclineButton = hasAlternateAction || hasAlternateText;
+        bool showAlternateButton = hasAlternateAction || hasAlternateText;
         
-        _alternateButton.gameObject.SetActive(showDeclineButton);
+        _alternateButton.gameObject.SetActive(showAlternateButton);
         
-        if (!showDeclineButton)
+        if (!showAlternateButton)
             return;
         
         _onAlternateAction = alternateAction;

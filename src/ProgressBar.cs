@@ -38,9 +38,9 @@ public class ProgressBar : MonoBehaviour
 		fill.color = color;    
 	}
 
-	public void UpdateCurrentFillValue(float fill)
+	public void UpdateCurrentFillValue(float value)
 	{
-		current = fill;
+		current = value;
 	}
 
 	/// <summary>

@@ -176,16 +176,16 @@ public class QuizLayoutManager : MonoBehaviour
 
         // Starts at 1 so option N shows only when NumberAnswers is at least N; with 2 answers A
         // and B show, C and D hide.
-        int totalOptions = 1;
+        int optionNumber = 1;
         foreach (QuizButtonStyler optionButtonStyler in answerOptions.Values)
         {
             // Hidden options keep their old style; they are restyled once shown again.
-            optionButtonStyler.gameObject.SetActive(question.NumberAnswers >= totalOptions);
+            optionButtonStyler.gameObject.SetActive(question.NumberAnswers >= optionNumber);
             if (optionButtonStyler.gameObject.activeSelf)
             {
                 optionButtonStyler.ChangeToDefaultStyle();
             }
-            totalOptions++;
+            optionNumber++;
         }
     }
 

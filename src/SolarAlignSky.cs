@@ -27,17 +27,17 @@ public class SolarAlignSky : MonoBehaviour
             return;
         }
 
-        var previousValue = 0.0f;
+        var bottomColorValue = 0.0f;
         if (dayTime <= 0.2f)
         {
-            previousValue = ValueMapper.LinearValueMapper(dayTime, 0, 0.2f, MAX_BOTTOM_COLOR_VALUE, 0f);
+            bottomColorValue = ValueMapper.LinearValueMapper(dayTime, 0, 0.2f, MAX_BOTTOM_COLOR_VALUE, 0f);
         }
 
         if (dayTime >= 0.8f)
         {
-            previousValue = ValueMapper.LinearValueMapper(dayTime, 0.8f, 1, 0f, MAX_BOTTOM_COLOR_VALUE);
+            bottomColorValue = ValueMapper.LinearValueMapper(dayTime, 0.8f, 1, 0f, MAX_BOTTOM_COLOR_VALUE);
         }
         
-        _skyMaterial.SetFloat("_Bottom_Color_Influence", previousValue);
+        _skyMaterial.SetFloat("_Bottom_Color_Influence", bottomColorValue);
     }
 }
