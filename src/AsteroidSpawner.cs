@@ -30,9 +30,8 @@ public class AsteroidSpawner : MonoBehaviour
 
             // Tilt of up to ±_trajectoryVarience degrees about Z, e.g. 15 gives a 30-degree cone.
             Quaternion trajectoryRotation = Quaternion.AngleAxis(Random.Range(-_trajectoryVarience, _trajectoryVarience), Vector3.forward);
-            Quaternion spawnrotation = trajectoryRotation;
 
-            Asteroid asteroid = Instantiate(_asteroidPrefab, spawnPosition, spawnrotation);
+            Asteroid asteroid = Instantiate(_asteroidPrefab, spawnPosition, trajectoryRotation);
             // Must run before the asteroid's Start so the random size reaches its scale and mass.
             asteroid.SetRandomRange();
             // Aims back at the spawner. The offset length is _spawnDistance, so the force is e.g.

@@ -36,7 +36,7 @@ public class Deck : MonoBehaviour
 
         // Ordering by a fresh random key per card shuffles the order; children come from both the
         // prefab copies and any cards already under the deck.
-        List<PlayingCard> cardsToStak = GetComponentsInChildren<PlayingCard>().ToList().OrderBy(x => UnityEngine.Random.value).ToList();
+        List<PlayingCard> cardsToStak = GetComponentsInChildren<PlayingCard>().OrderBy(x => UnityEngine.Random.value).ToList();
         _playingCardsStack = new Queue<PlayingCard>();
 
         foreach(var card in cardsToStak){

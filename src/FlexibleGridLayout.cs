@@ -84,8 +84,8 @@ public class FlexibleGridLayout : LayoutGroup
 
 		// Each cell gets an equal share of the rect after spacing and padding. For example, width
 		// 400, 4 columns, spacing 10 and no padding gives 100 - 7.5 = 92.5.
-		float cellWidth = parentWidth / (float)columns - ((spacing.x / (float)columns) * (columns - 1)) - ((float)padding.left / (float)columns) - ((float)padding.right / (float)columns);
-        float cellHeight = parentHeight / (float)rows - ((spacing.y / (float)rows) * (rows - 1)) - ((float)padding.top / (float)rows) - ((float)padding.bottom / (float)rows);
+		float cellWidth = parentWidth / columns - ((spacing.x / columns) * (columns - 1)) - (padding.left / (float)columns) - (padding.right / (float)columns);
+        float cellHeight = parentHeight / rows - ((spacing.y / rows) * (rows - 1)) - (padding.top / (float)rows) - (padding.bottom / (float)rows);
 
 		cellSize.x = fitColumns ? cellWidth : cellSize.x;
 		cellSize.y = fitRows ? cellHeight : cellSize.y;

@@ -175,7 +175,7 @@ public class GPSSatallite : MonoBehaviour
     private void AnimateRotation()
     {
         // Random angle within ±15 degrees of the base rotation.
-        float randomAngleZ = UnityEngine.Random.Range(-15f, 15f) * 1f + _satelliteBaseZRotation;
+        float randomAngleZ = UnityEngine.Random.Range(-15f, 15f) + _satelliteBaseZRotation;
 
         Vector3 newRotation = new Vector3(0, 0, randomAngleZ);
 

@@ -91,11 +91,10 @@ public class Moon : InteractableObject
 
     private void UpdateLightLevel(MoonPhaseSO nextMoonPhaseSO)
     {
-        float lightLevelChange;
         MoonPhaseSO currentMoonPhaseSO = _moonPhasesDictionary[_currentMoonPhase];
 
         // Delta of the multipliers, e.g. 0.2 to 0.5 adds 0.3 to the scene level.
-        lightLevelChange = nextMoonPhaseSO.lightMultiplier - currentMoonPhaseSO.lightMultiplier;
+        float lightLevelChange = nextMoonPhaseSO.lightMultiplier - currentMoonPhaseSO.lightMultiplier;
         LightManager.Instance.ChangeSceneLightLevel(lightLevelChange);
     }
 

@@ -36,14 +36,12 @@ public class NatureBasedSolutionInteractable : InteractableObject
     {
         // Only the first visual drives the collider; the list must hold at least one entry or this
         // index throws.
-        INatureBasedSolutionVisuals natureBasedSolutionVisualsToCollider = _natureBasedSolutionVisualsList[0];
-        natureBasedSolutionVisualsToCollider.OnTweenFinished += EnableCollider;
+        _natureBasedSolutionVisualsList[0].OnTweenFinished += EnableCollider;
     }
 
     private void OnDisable()
     {
-        INatureBasedSolutionVisuals natureBasedSolutionVisualsToCollider = _natureBasedSolutionVisualsList[0];
-        natureBasedSolutionVisualsToCollider.OnTweenFinished -= EnableCollider;
+        _natureBasedSolutionVisualsList[0].OnTweenFinished -= EnableCollider;
     }
 
     private void Start()

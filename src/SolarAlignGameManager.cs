@@ -93,8 +93,7 @@ public class SolarAlignGameManager : MonoBehaviour
     {
         if (_makingAGuess && !_guessed)
         {
-            Vector3 mosusePosition = Input.mousePosition;
-            Vector3 worldPosition = Camera.main.ScreenToWorldPoint(mosusePosition);
+            Vector3 worldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             // Cursor positions below world y -2 are treated as off the sky, so the guess sun is
             // removed and clicks there are ignored.
@@ -190,10 +189,7 @@ public class SolarAlignGameManager : MonoBehaviour
             // overwrites both fields, which are reset next round.
             if (_guessedSunTValue > _sunTValue)
             {
-                var temp = _guessedSunTValue;
-                var temp2 = _sunTValue;
-                _sunTValue = temp;
-                _guessedSunTValue = temp2;
+                (_sunTValue, _guessedSunTValue) = (_guessedSunTValue, _sunTValue);
             }
 
             // Points fall off as the inverse of the spline distance: a gap of 0.1 gives about 990,

@@ -86,17 +86,15 @@ public class SolarPanel : MonoBehaviour
 
     private float CalulateMaximumAngleTreshold()
     {
-        var maximumAngleTreshold = ValueMapper.LinearValueMapper(_solarPanelMask.transform.localScale.x,
+        return ValueMapper.LinearValueMapper(_solarPanelMask.transform.localScale.x,
                                                    0.2f, 1f,
                                                    0.999f, 0.65f);
-        return maximumAngleTreshold;
     }
 
     private float CalulateMinimumAngleTreshold()
     {
         var holeWidth = _shoeBox.GetHoleWidth();
-        var minimumAngleTreshold = ValueMapper.LinearValueMapper(holeWidth, 0f, 1f, 0.85f, 0.25f);
-        return minimumAngleTreshold;
+        return ValueMapper.LinearValueMapper(holeWidth, 0f, 1f, 0.85f, 0.25f);
     }
 
     /// <summary>

@@ -25,10 +25,8 @@ public class SunSplineLine : MonoBehaviour
 
     public Vector3 GetRandomPointAlongSpline(out float t)
     {
-        var temp = Random.value;
-        var point = _splineContainer.EvaluatePosition(temp);
-        t = temp;
-        return point;
+        t = Random.value;
+        return _splineContainer.EvaluatePosition(t);
     }
 
     public float GetDistanceBetweenPoints(Vector3 pointA, Vector3 pointB)
@@ -64,10 +62,7 @@ public class SunSplineLine : MonoBehaviour
 
         if (tB > tA)
         {
-            var temp = tB;
-            var temp2 = tA;
-            tA = temp;
-            tB = temp2;
+            (tA, tB) = (tB, tA);
         }
 
         // About 100 points per unit of t, so a gap of 0.25 draws 25 points; gaps under 0.01 draw

@@ -74,8 +74,7 @@ public class URLLoader : MonoBehaviour
     {
         // With no "?" in the address, IndexOf returns -1, so the whole address is split. Each
         // parameter gives a name and a value, an empty one when it has none.
-        string[] parameters = Application.absoluteURL.Substring(Application.absoluteURL.IndexOf("?") + 1).Split('&')
+        return Application.absoluteURL.Substring(Application.absoluteURL.IndexOf("?") + 1).Split('&')
             .SelectMany(parameter => (parameter + "=").Split('=').Take(2)).ToArray();
-        return parameters;
     }
 }
