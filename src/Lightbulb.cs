@@ -16,7 +16,7 @@ public class Lightbulb : MonoBehaviour
         // on the image and the radius change reaches only this bulb.
         _lightEffectMaterial = new Material(_lightEffect.material);
         _lightEffect.material = _lightEffectMaterial;
-        _lightEffectMaterial.SetFloat("_LightRadius", 0f);
+        _lightEffectMaterial.SetFloat("_LightRadius", MIN_LIGHT_VALUE);
     }
 
     public void UpdateLightValue(float energy, float minEnergy, float maxEnergy)
